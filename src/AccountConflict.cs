@@ -1,0 +1,5 @@
+public class AccountConflict
+{
+    public AccountData LocalData;
+    public AccountData SocialData;
+}

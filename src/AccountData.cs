@@ -1,0 +1,7 @@
+public class AccountData
+{
+    public string PlayFabId;
+    public string SessionTicket;
+    public float PlayTime;
+    public long Followers;
+}

@@ -1,0 +1,8 @@
+public enum BossDifficulty
+{
+    veryEasy,
+    easy,
+    normal,
+    hard,
+    impossible
+}

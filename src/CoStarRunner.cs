@@ -1,0 +1,25 @@
+using System;
+using UniRx;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Counts the co-star's seconds down in real time. The co-star is active while time is left.
+/// </summary>
+public class CoStarRunner : IInitializable
+{
+    static readonly TimeSpan TICK = TimeSpan.FromSeconds(0.1);
+
+    [Inject] PlayerData player;
+
+    public ReactiveProperty<bool> CoStarActive = new ReactiveProperty<bool>();
+
+    public void Initialize()
+    {
+        player.CoStarTimer.Subscribe(t => CoStarActive.Value = t > 0);
+
+        Observable.Interval(TICK)
+            .Where(_ => player.CoStarTimer.Value > 0)
+            .Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - (float)TICK.TotalSeconds));
+    }
+}

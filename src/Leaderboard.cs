@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+public class Leaderboard
+{
+    public List<Entry> Entries;
+
+    public class Entry
+    {
+        public string PlayerId;
+        public int StatValue;
+    }
+}

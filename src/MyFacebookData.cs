@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's data from the Graph API. Each friend is an untyped dictionary.
+/// </summary>
+public class MyFacebookData
+{
+    public List<object> friends = new List<object>();
+}

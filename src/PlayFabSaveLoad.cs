@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Keeps the player's progress in PlayFab's user data, as one entry.
+/// </summary>
+public class PlayFabSaveLoad
+{
+    public const string SAVE_KEY = "PlayerData";
+
+    [Inject] PlayFabClient playFabClient;
+
+    public IObservable<JSONObject> CopyToCloud(PlayerData player, string playFabId, string sessionTicket)
+    {
+        Debug.Log("Copying local progress to " + playFabId);
+        var save = JsonSerializer.Serialize(new { Followers = player.Followers.Value });
+        return playFabClient.UpdateUserData(new Dictionary<string, string> { [SAVE_KEY] = save }, sessionTicket);
+    }
+}

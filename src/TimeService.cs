@@ -1,0 +1,9 @@
+using System;
+
+public class TimeService
+{
+    public long NowTicks()
+    {
+        return DateTime.UtcNow.Ticks;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+public class VersionMismatchException : Exception
+{
+    public VersionMismatchException(string message) : base(message)
+    {
+    }
+}
