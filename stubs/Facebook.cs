@@ -2,22 +2,21 @@
 // remembers its user, so that the PlayFab stand-in can ask who a token belongs to.
 using System.Collections.Concurrent;
 
-namespace Facebook.Unity
+namespace Facebook.Unity;
+
+public class AccessToken
 {
-    public class AccessToken
+    static readonly ConcurrentDictionary<string, string> users = new ConcurrentDictionary<string, string>();
+
+    public string TokenString { get; }
+    public string UserId { get; }
+
+    public AccessToken(string tokenString, string userId)
     {
-        static readonly ConcurrentDictionary<string, string> users = new ConcurrentDictionary<string, string>();
-
-        public string TokenString { get; }
-        public string UserId { get; }
-
-        public AccessToken(string tokenString, string userId)
-        {
-            TokenString = tokenString;
-            UserId = userId;
-            users[tokenString] = userId;
-        }
-
-        public static string UserIdOf(string tokenString) => users.TryGetValue(tokenString, out var userId) ? userId : null;
+        TokenString = tokenString;
+        UserId = userId;
+        users[tokenString] = userId;
     }
+
+    public static string UserIdOf(string tokenString) => users.TryGetValue(tokenString, out var userId) ? userId : null;
 }

@@ -3,164 +3,130 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    public string name;
+}
+
+public class Component : Object
+{
+    public GameObject gameObject;
+}
+
+public class MonoBehaviour : Component
+{
+}
+
+public class SerializeField : Attribute
+{
+}
+
+public class GameObject : Object
+{
+    readonly List<Component> components = new List<Component>();
+
+    public bool activeSelf { get; private set; } = true;
+
+    public GameObject(string name)
     {
-        public string name;
+        this.name = name;
     }
 
-    public class Component : Object
+    public T AddComponent<T>() where T : Component, new()
     {
-        public GameObject gameObject;
+        var component = new T { gameObject = this };
+        components.Add(component);
+        return component;
     }
 
-    public class MonoBehaviour : Component
+    public void SetActive(bool value)
     {
-    }
-
-    public class SerializeField : Attribute
-    {
-    }
-
-    public class GameObject : Object
-    {
-        readonly List<Component> components = new List<Component>();
-
-        public bool activeSelf { get; private set; } = true;
-
-        public GameObject(string name)
+        if (value != activeSelf)
         {
-            this.name = name;
-        }
-
-        public T AddComponent<T>() where T : Component, new()
-        {
-            var component = new T { gameObject = this };
-            components.Add(component);
-            return component;
-        }
-
-        public void SetActive(bool value)
-        {
-            if (value != activeSelf)
-            {
-                activeSelf = value;
-                SendMessage(value ? "OnEnable" : "OnDisable");
-            }
-        }
-
-        /// <summary>
-        /// Calls the named method, public or not, on every component that has it.
-        /// </summary>
-        public void SendMessage(string methodName)
-        {
-            foreach (var component in components)
-            {
-                component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
-            }
+            activeSelf = value;
+            SendMessage(value ? "OnEnable" : "OnDisable");
         }
     }
 
-    public class Texture : Object
+    /// <summary>
+    /// Calls the named method, public or not, on every component that has it.
+    /// </summary>
+    public void SendMessage(string methodName)
     {
-    }
-
-    public class Material : Object
-    {
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-
-        public Material(Material source = null)
+        foreach (var component in components)
         {
-            if (source != null)
-            {
-                textures = new Dictionary<string, Texture>(source.textures);
-            }
+            component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
         }
-
-        public void SetTexture(string name, Texture value) => textures[name] = value;
-
-        public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
-    }
-
-    public struct Color
-    {
-        public float r, g, b, a;
-
-        public Color(float r, float g, float b, float a = 1f)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-    }
-
-    public static class Mathf
-    {
-        public static float Ceil(float f) => MathF.Ceiling(f);
-
-        public static float Max(float a, float b) => Math.Max(a, b);
-    }
-
-    public static class Random
-    {
-        public static int Range(int minInclusive, int maxExclusive) => System.Random.Shared.Next(minInclusive, maxExclusive);
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) => Console.WriteLine(message);
-
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
-        public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
-    }
-
-    public static class Application
-    {
-        /// <summary>
-        /// A setting here: the example and the tests point it at a folder of their own.
-        /// </summary>
-        public static string persistentDataPath = Environment.CurrentDirectory;
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier => Environment.MachineName;
     }
 }
 
-namespace UnityEngine.UI
+public class Texture : Object
 {
-    public class Text : MonoBehaviour
+}
+
+public class Material : Object
+{
+    readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+
+    public Material(Material source = null)
     {
-        public string text;
+        if (source != null)
+        {
+            textures = new Dictionary<string, Texture>(source.textures);
+        }
     }
 
-    public class Image : MonoBehaviour
+    public void SetTexture(string name, Texture value) => textures[name] = value;
+
+    public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
+}
+
+public struct Color
+{
+    public float r, g, b, a;
+
+    public Color(float r, float g, float b, float a = 1f)
     {
-        public Material material;
+        this.r = r;
+        this.g = g;
+        this.b = b;
+        this.a = a;
     }
 }
 
-namespace UnityEngine.SceneManagement
+public static class Mathf
 {
-    public static class SceneManager
-    {
-        static int loadCount;
+    public static float Ceil(float f) => MathF.Ceiling(f);
 
-        /// <summary>
-        /// How many scene reloads were asked for: the stand-in has no scenes to load.
-        /// </summary>
-        public static int LoadCount => loadCount;
+    public static float Max(float a, float b) => Math.Max(a, b);
+}
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            Interlocked.Increment(ref loadCount);
-            Debug.Log("Scene " + sceneBuildIndex + " reload requested");
-        }
-    }
+public static class Random
+{
+    public static int Range(int minInclusive, int maxExclusive) => System.Random.Shared.Next(minInclusive, maxExclusive);
+}
+
+public static class Debug
+{
+    public static void Log(object message) => Console.WriteLine(message);
+
+    public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+
+    public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
+}
+
+public static class Application
+{
+    /// <summary>
+    /// A setting here: the example and the tests point it at a folder of their own.
+    /// </summary>
+    public static string persistentDataPath = Environment.CurrentDirectory;
+}
+
+public static class SystemInfo
+{
+    public static string deviceUniqueIdentifier => Environment.MachineName;
 }

@@ -6,98 +6,97 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-namespace Zenject
+namespace Zenject;
+
+public class InjectAttribute : Attribute
 {
-    public class InjectAttribute : Attribute
+    public object Id;
+}
+
+public interface IInitializable
+{
+    void Initialize();
+}
+
+public abstract class MonoInstaller : MonoBehaviour
+{
+    public DiContainer Container;
+
+    public abstract void InstallBindings();
+}
+
+public class ConcreteBinder
+{
+    internal Type Type;
+    internal Type[] Contracts;
+    internal object Id, Instance;
+
+    public ConcreteBinder WithId(object id)
     {
-        public object Id;
+        Id = id;
+        return this;
     }
 
-    public interface IInitializable
+    public ConcreteBinder FromInstance(object instance)
     {
-        void Initialize();
+        Instance = instance;
+        return this;
     }
 
-    public abstract class MonoInstaller : MonoBehaviour
+    // Every binding here is a singleton.
+    public void AsSingle()
     {
-        public DiContainer Container;
-
-        public abstract void InstallBindings();
     }
+}
 
-    public class ConcreteBinder
+public class DiContainer
+{
+    const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    readonly List<ConcreteBinder> bindings = new List<ConcreteBinder>();
+
+    public ConcreteBinder Bind<T>() => Add(typeof(T), typeof(T));
+
+    public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray());
+
+    public ConcreteBinder BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
+
+    public T Resolve<T>() => (T)Resolve(typeof(T), null);
+
+    public List<T> ResolveAll<T>() => bindings.Where(b => b.Contracts.Contains(typeof(T))).Select(b => (T)Instance(b)).ToList();
+
+    public void Inject(object target)
     {
-        internal Type Type;
-        internal Type[] Contracts;
-        internal object Id, Instance;
-
-        public ConcreteBinder WithId(object id)
+        foreach (var field in target.GetType().GetFields(MEMBERS))
         {
-            Id = id;
-            return this;
-        }
-
-        public ConcreteBinder FromInstance(object instance)
-        {
-            Instance = instance;
-            return this;
-        }
-
-        // Every binding here is a singleton.
-        public void AsSingle()
-        {
-        }
-    }
-
-    public class DiContainer
-    {
-        const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        readonly List<ConcreteBinder> bindings = new List<ConcreteBinder>();
-
-        public ConcreteBinder Bind<T>() => Add(typeof(T), typeof(T));
-
-        public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray());
-
-        public ConcreteBinder BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
-
-        public T Resolve<T>() => (T)Resolve(typeof(T), null);
-
-        public List<T> ResolveAll<T>() => bindings.Where(b => b.Contracts.Contains(typeof(T))).Select(b => (T)Instance(b)).ToList();
-
-        public void Inject(object target)
-        {
-            foreach (var field in target.GetType().GetFields(MEMBERS))
+            var inject = field.GetCustomAttribute<InjectAttribute>();
+            if (inject != null)
             {
-                var inject = field.GetCustomAttribute<InjectAttribute>();
-                if (inject != null)
-                {
-                    field.SetValue(target, Resolve(field.FieldType, inject.Id));
-                }
-            }
-            foreach (var method in target.GetType().GetMethods(MEMBERS).Where(m => m.IsDefined(typeof(InjectAttribute))))
-            {
-                method.Invoke(target, null);
+                field.SetValue(target, Resolve(field.FieldType, inject.Id));
             }
         }
-
-        ConcreteBinder Add(Type type, params Type[] contracts)
+        foreach (var method in target.GetType().GetMethods(MEMBERS).Where(m => m.IsDefined(typeof(InjectAttribute))))
         {
-            var binding = new ConcreteBinder { Type = type, Contracts = contracts };
-            bindings.Add(binding);
-            return binding;
+            method.Invoke(target, null);
         }
+    }
 
-        object Resolve(Type type, object id) => Instance(bindings.Single(b => b.Contracts.Contains(type) && Equals(b.Id, id)));
+    ConcreteBinder Add(Type type, params Type[] contracts)
+    {
+        var binding = new ConcreteBinder { Type = type, Contracts = contracts };
+        bindings.Add(binding);
+        return binding;
+    }
 
-        object Instance(ConcreteBinder binding)
+    object Resolve(Type type, object id) => Instance(bindings.Single(b => b.Contracts.Contains(type) && Equals(b.Id, id)));
+
+    object Instance(ConcreteBinder binding)
+    {
+        if (binding.Instance == null)
         {
-            if (binding.Instance == null)
-            {
-                // Kept before injecting, so that classes that inject each other share it.
-                binding.Instance = Activator.CreateInstance(binding.Type);
-                Inject(binding.Instance);
-            }
-            return binding.Instance;
+            // Kept before injecting, so that classes that inject each other share it.
+            binding.Instance = Activator.CreateInstance(binding.Type);
+            Inject(binding.Instance);
         }
+        return binding.Instance;
     }
 }
