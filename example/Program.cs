@@ -1,6 +1,4 @@
 // Starts the game's scripts against the PlayFab stand-in and keeps them running until Enter.
-using System;
-using System.IO;
 
 new Scene(Directory.CreateDirectory("persistent").FullName);
 Console.WriteLine("Running. Press Enter to stop.");

@@ -12,66 +12,66 @@ using Zenject;
 /// </summary>
 public class Scene
 {
-    public readonly PlayFabServer Server;
-    public readonly DiContainer Container = new DiContainer();
-    public readonly GameObject CoStarActive = new GameObject("CoStarActive");
-    public readonly GameObject CoStarInActive = new GameObject("CoStarInActive");
-    public readonly Text CoStarTimerText;
-    public readonly Image CoStarFace;
-    public readonly SyncUI SyncUI;
+	public readonly PlayFabServer Server;
+	public readonly DiContainer Container = new DiContainer();
+	public readonly GameObject CoStarActive = new GameObject("CoStarActive");
+	public readonly GameObject CoStarInActive = new GameObject("CoStarInActive");
+	public readonly Text CoStarTimerText;
+	public readonly Image CoStarFace;
+	public readonly SyncUI SyncUI;
 
-    /// <summary>
-    /// A server that is given stands for the same backend after a restart.
-    /// </summary>
-    public Scene(string persistentDataPath, PlayFabServer server = null)
-    {
-        Server = server ?? new PlayFabServer("http://127.0.0.1:" + FreePort());
-        Application.persistentDataPath = persistentDataPath;
+	/// <summary>
+	/// A server that is given stands for the same backend after a restart.
+	/// </summary>
+	public Scene(string persistentDataPath, PlayFabServer server = null)
+	{
+		Server = server ?? new PlayFabServer("http://127.0.0.1:" + FreePort());
+		Application.persistentDataPath = persistentDataPath;
 
-        var installer = new GameObject("Root").AddComponent<GameInstaller>();
-        installer.settings.PlayFabUrl = Server.Url;
-        installer.Container = Container;
-        installer.InstallBindings();
+		var installer = new GameObject("Root").AddComponent<GameInstaller>();
+		installer.settings.PlayFabUrl = Server.Url;
+		installer.Container = Container;
+		installer.InstallBindings();
 
-        var hud = new GameObject("HUD");
-        var coStarManager = hud.AddComponent<CoStarManager>();
-        CoStarTimerText = hud.AddComponent<Text>();
-        CoStarFace = hud.AddComponent<Image>();
-        CoStarFace.material = new Material();
-        Serialize(coStarManager, "CoStarActive", CoStarActive);
-        Serialize(coStarManager, "CoStarInActive", CoStarInActive);
-        Serialize(coStarManager, "CoStarTimerText", CoStarTimerText);
-        Serialize(coStarManager, "CoStarFace", CoStarFace);
+		var hud = new GameObject("HUD");
+		var coStarManager = hud.AddComponent<CoStarManager>();
+		CoStarTimerText = hud.AddComponent<Text>();
+		CoStarFace = hud.AddComponent<Image>();
+		CoStarFace.material = new Material();
+		Serialize(coStarManager, "CoStarActive", CoStarActive);
+		Serialize(coStarManager, "CoStarInActive", CoStarInActive);
+		Serialize(coStarManager, "CoStarTimerText", CoStarTimerText);
+		Serialize(coStarManager, "CoStarFace", CoStarFace);
 
-        var panel = new GameObject("SyncUI");
-        panel.SetActive(false);
-        SyncUI = panel.AddComponent<SyncUI>();
-        SyncUI.localPlayTime = panel.AddComponent<Text>();
-        SyncUI.localFollowers = panel.AddComponent<Text>();
-        SyncUI.cloudPlayTime = panel.AddComponent<Text>();
-        SyncUI.cloudFollowers = panel.AddComponent<Text>();
+		var panel = new GameObject("SyncUI");
+		panel.SetActive(false);
+		SyncUI = panel.AddComponent<SyncUI>();
+		SyncUI.localPlayTime = panel.AddComponent<Text>();
+		SyncUI.localFollowers = panel.AddComponent<Text>();
+		SyncUI.cloudPlayTime = panel.AddComponent<Text>();
+		SyncUI.cloudFollowers = panel.AddComponent<Text>();
 
-        Container.Inject(coStarManager);
-        Container.Inject(SyncUI);
-        foreach (var initializable in Container.ResolveAll<IInitializable>())
-        {
-            initializable.Initialize();
-        }
-        hud.SendMessage("Start");
-    }
+		Container.Inject(coStarManager);
+		Container.Inject(SyncUI);
+		foreach (var initializable in Container.ResolveAll<IInitializable>())
+		{
+			initializable.Initialize();
+		}
+		hud.SendMessage("Start");
+	}
 
-    // The engine fills [SerializeField] fields from the scene file.
-    static void Serialize(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-    }
+	// The engine fills [SerializeField] fields from the scene file.
+	static void Serialize(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
 
-    static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
+	static int FreePort()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
 }

@@ -1,5 +1,5 @@
 public class AccountConflict
 {
-    public AccountData LocalData;
-    public AccountData SocialData;
+	public AccountData LocalData;
+	public AccountData SocialData;
 }

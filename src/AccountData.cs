@@ -1,7 +1,7 @@
 public class AccountData
 {
-    public string PlayFabId;
-    public string SessionTicket;
-    public float PlayTime;
-    public long Followers;
+	public string PlayFabId;
+	public string SessionTicket;
+	public float PlayTime;
+	public long Followers;
 }

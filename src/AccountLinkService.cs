@@ -2,7 +2,7 @@ using UniRx;
 
 public enum SocialPlatform
 {
-    FACEBOOK
+	FACEBOOK
 }
 
 /// <summary>
@@ -11,6 +11,6 @@ public enum SocialPlatform
 /// </summary>
 public class AccountLinkService
 {
-    public ReactiveProperty<AccountConflict> SocialAccountConflict = new ReactiveProperty<AccountConflict>();
-    public ReactiveProperty<AccountData> ResolvedAccount = new ReactiveProperty<AccountData>();
+	public ReactiveProperty<AccountConflict> SocialAccountConflict = new ReactiveProperty<AccountConflict>();
+	public ReactiveProperty<AccountData> ResolvedAccount = new ReactiveProperty<AccountData>();
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class AvatarRenderService
 {
-    public void GetTextureForNPCAgentAsync(string npcName, object options, Action<Texture> onRendered)
-    {
-        onRendered(new Texture { name = npcName });
-    }
+	public void GetTextureForNPCAgentAsync(string npcName, object options, Action<Texture> onRendered)
+	{
+		onRendered(new Texture { name = npcName });
+	}
 }

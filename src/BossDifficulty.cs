@@ -1,8 +1,8 @@
 public enum BossDifficulty
 {
-    veryEasy,
-    easy,
-    normal,
-    hard,
-    impossible
+	veryEasy,
+	easy,
+	normal,
+	hard,
+	impossible
 }

@@ -1,4 +1,3 @@
-using System;
 using UniRx;
 using UnityEngine;
 using Zenject;
@@ -8,18 +7,18 @@ using Zenject;
 /// </summary>
 public class CoStarRunner : IInitializable
 {
-    static readonly TimeSpan TICK = TimeSpan.FromSeconds(0.1);
+	static readonly TimeSpan TICK = TimeSpan.FromSeconds(0.1);
 
-    [Inject] PlayerData player;
+	[Inject] PlayerData player;
 
-    public ReactiveProperty<bool> CoStarActive = new ReactiveProperty<bool>();
+	public ReactiveProperty<bool> CoStarActive = new ReactiveProperty<bool>();
 
-    public void Initialize()
-    {
-        player.CoStarTimer.Subscribe(t => CoStarActive.Value = t > 0);
+	public void Initialize()
+	{
+		player.CoStarTimer.Subscribe(t => CoStarActive.Value = t > 0);
 
-        Observable.Interval(TICK)
-            .Where(_ => player.CoStarTimer.Value > 0)
-            .Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - (float)TICK.TotalSeconds));
-    }
+		Observable.Interval(TICK)
+			.Where(_ => player.CoStarTimer.Value > 0)
+			.Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - (float)TICK.TotalSeconds));
+	}
 }

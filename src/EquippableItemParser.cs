@@ -1,22 +1,21 @@
-using System;
 using UnityEngine;
 
 public enum EquippableItemType
 {
-    HAIR,
-    TOP,
-    BOTTOM,
-    SHOES
+	HAIR,
+	TOP,
+	BOTTOM,
+	SHOES
 }
 
 public static class EquippableItemParser
 {
-    /// <summary>
-    /// Reads "#RRGGBB" or "RRGGBB" as an opaque colour.
-    /// </summary>
-    public static Color HexToColor(string hex)
-    {
-        var rgb = Convert.ToInt32(hex.TrimStart('#'), 16);
-        return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
-    }
+	/// <summary>
+	/// Reads "#RRGGBB" or "RRGGBB" as an opaque colour.
+	/// </summary>
+	public static Color HexToColor(string hex)
+	{
+		var rgb = Convert.ToInt32(hex.TrimStart('#'), 16);
+		return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
+	}
 }

@@ -1,10 +1,9 @@
-using System;
 using UniRx;
 
 public enum FacebookEvent
 {
-    LOGIN,
-    MY_DATA
+	LOGIN,
+	MY_DATA
 }
 
 /// <summary>
@@ -13,6 +12,6 @@ public enum FacebookEvent
 /// </summary>
 public class FacebookService
 {
-    public ReactiveProperty<bool> IsLoggedToFacebook = new ReactiveProperty<bool>(false);
-    public Subject<Tuple<FacebookEvent, object>> FacebookEvents = new Subject<Tuple<FacebookEvent, object>>();
+	public ReactiveProperty<bool> IsLoggedToFacebook = new ReactiveProperty<bool>(false);
+	public Subject<Tuple<FacebookEvent, object>> FacebookEvents = new Subject<Tuple<FacebookEvent, object>>();
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UniRx;
 using Zenject;
 
@@ -10,48 +8,48 @@ using Zenject;
 /// </summary>
 public class FollowersLeaderboardService
 {
-    [Inject] PlayerData player;
+	[Inject] PlayerData player;
 
-    public readonly List<LeaderboardTier> LeaderboardTiers = new List<LeaderboardTier>
-    {
-        new LeaderboardTier(TierID.BRONZE, 0),
-        new LeaderboardTier(TierID.SILVER, 1000),
-        new LeaderboardTier(TierID.GOLD, 10000),
-        new LeaderboardTier(TierID.PLATINUM, 100000)
-    };
+	public readonly List<LeaderboardTier> LeaderboardTiers = new List<LeaderboardTier>
+	{
+		new LeaderboardTier(TierID.BRONZE, 0),
+		new LeaderboardTier(TierID.SILVER, 1000),
+		new LeaderboardTier(TierID.GOLD, 10000),
+		new LeaderboardTier(TierID.PLATINUM, 100000)
+	};
 
-    public ReactiveProperty<LeaderboardTier> CurrentLeaderboardTier = new ReactiveProperty<LeaderboardTier>();
+	public ReactiveProperty<LeaderboardTier> CurrentLeaderboardTier = new ReactiveProperty<LeaderboardTier>();
 
-    [Inject]
-    public void Init()
-    {
-        player.Followers
-            .Subscribe(followers => CurrentLeaderboardTier.Value = LeaderboardTiers.Last(t => followers >= t.MinFollowers));
-    }
+	[Inject]
+	public void Init()
+	{
+		player.Followers
+			.Subscribe(followers => CurrentLeaderboardTier.Value = LeaderboardTiers.Last(t => followers >= t.MinFollowers));
+	}
 
-    public List<LeaderboardTier> GetLowerTiers(LeaderboardTier tier)
-    {
-        return orOwnTier(LeaderboardTiers.TakeWhile(t => t != tier), tier);
-    }
+	public List<LeaderboardTier> GetLowerTiers(LeaderboardTier tier)
+	{
+		return orOwnTier(LeaderboardTiers.TakeWhile(t => t != tier), tier);
+	}
 
-    public LeaderboardTier GetTierBelow(LeaderboardTier tier)
-    {
-        return GetLowerTiers(tier).Last();
-    }
+	public LeaderboardTier GetTierBelow(LeaderboardTier tier)
+	{
+		return GetLowerTiers(tier).Last();
+	}
 
-    public LeaderboardTier GetTierAbove(LeaderboardTier tier)
-    {
-        return GetUpperTiers(tier).First();
-    }
+	public LeaderboardTier GetTierAbove(LeaderboardTier tier)
+	{
+		return GetUpperTiers(tier).First();
+	}
 
-    public List<LeaderboardTier> GetUpperTiers(LeaderboardTier tier)
-    {
-        return orOwnTier(LeaderboardTiers.SkipWhile(t => t != tier).Skip(1), tier);
-    }
+	public List<LeaderboardTier> GetUpperTiers(LeaderboardTier tier)
+	{
+		return orOwnTier(LeaderboardTiers.SkipWhile(t => t != tier).Skip(1), tier);
+	}
 
-    static List<LeaderboardTier> orOwnTier(IEnumerable<LeaderboardTier> tiers, LeaderboardTier own)
-    {
-        var list = tiers.ToList();
-        return list.Count > 0 ? list : new List<LeaderboardTier> { own };
-    }
+	static List<LeaderboardTier> orOwnTier(IEnumerable<LeaderboardTier> tiers, LeaderboardTier own)
+	{
+		var list = tiers.ToList();
+		return list.Count > 0 ? list : new List<LeaderboardTier> { own };
+	}
 }

@@ -1,8 +1,6 @@
-using System;
-
 [Serializable]
 public class GameSettings
 {
-    // The PlayFab API's base URL, without the trailing slash.
-    public string PlayFabUrl;
+	// The PlayFab API's base URL, without the trailing slash.
+	public string PlayFabUrl;
 }

@@ -1,12 +1,10 @@
-using System.Collections.Generic;
-
 public class Leaderboard
 {
-    public List<Entry> Entries;
+	public List<Entry> Entries;
 
-    public class Entry
-    {
-        public string PlayerId;
-        public int StatValue;
-    }
+	public class Entry
+	{
+		public string PlayerId;
+		public int StatValue;
+	}
 }

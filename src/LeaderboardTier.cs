@@ -1,9 +1,9 @@
 public enum TierID
 {
-    BRONZE,
-    SILVER,
-    GOLD,
-    PLATINUM
+	BRONZE,
+	SILVER,
+	GOLD,
+	PLATINUM
 }
 
 /// <summary>
@@ -11,12 +11,12 @@ public enum TierID
 /// </summary>
 public class LeaderboardTier
 {
-    public readonly TierID Id;
-    public readonly long MinFollowers;
+	public readonly TierID Id;
+	public readonly long MinFollowers;
 
-    public LeaderboardTier(TierID id, long minFollowers)
-    {
-        Id = id;
-        MinFollowers = minFollowers;
-    }
+	public LeaderboardTier(TierID id, long minFollowers)
+	{
+		Id = id;
+		MinFollowers = minFollowers;
+	}
 }

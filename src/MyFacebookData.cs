@@ -1,9 +1,7 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// The player's data from the Graph API. Each friend is an untyped dictionary.
 /// </summary>
 public class MyFacebookData
 {
-    public List<object> friends = new List<object>();
+	public List<object> friends = new List<object>();
 }

@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Net.Http;
 using System.Text;
 using System.Text.Json;
 using UniRx;
@@ -15,119 +10,110 @@ using Zenject;
 /// </summary>
 public class PlayFabClient : IInitializable
 {
-    static readonly HttpClient http = new HttpClient();
+	static readonly HttpClient http = new HttpClient();
 
-    [Inject] GameSettings settings;
-    [Inject] PlayerData player;
-    [Inject] SocialPlatformService socialPlatformService;
+	[Inject] GameSettings settings;
+	[Inject] PlayerData player;
+	[Inject] SocialPlatformService socialPlatformService;
 
-    public ReactiveProperty<string> LoggedOnPlayerId = new ReactiveProperty<string>();
-    public string LinkedFacebookId;
+	public ReactiveProperty<string> LoggedOnPlayerId = new ReactiveProperty<string>();
+	public string LinkedFacebookId;
 
-    ReactiveProperty<string> sessionTicket = new ReactiveProperty<string>();
-    string customId;
+	ReactiveProperty<string> sessionTicket = new ReactiveProperty<string>();
+	string customId;
 
-    public void Initialize()
-    {
-        // The CustomId that a Facebook sync stored wins over the device's id.
-        customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
-        Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null)
-            .Subscribe(login =>
-            {
-                var accountInfo = JSONExtracting.asJSONObject(JSONExtracting.asJSONObject(login, "InfoResultPayload", JSONObject.Type.OBJECT), "AccountInfo", JSONObject.Type.OBJECT);
-                LinkedFacebookId = JSONExtracting.asString(JSONExtracting.asJSONObject(accountInfo, "FacebookInfo", JSONObject.Type.OBJECT), "FacebookId");
-                player.playerId = JSONExtracting.asString(login, "PlayFabId");
-                LoggedOnPlayerId.Value = player.playerId;
-                sessionTicket.Value = JSONExtracting.asString(login, "SessionTicket");
-                Debug.Log("Logged in to PlayFab as " + player.playerId);
-            });
-    }
+	public void Initialize()
+	{
+		// The CustomId that a Facebook sync stored wins over the device's id.
+		customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
+		Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null)
+			.Subscribe(login =>
+			{
+				LinkedFacebookId = JSONExtracting.asString(login.GetField("InfoResultPayload").GetField("AccountInfo").GetField("FacebookInfo"), "FacebookId");
+				player.playerId = JSONExtracting.asString(login, "PlayFabId");
+				LoggedOnPlayerId.Value = player.playerId;
+				sessionTicket.Value = JSONExtracting.asString(login, "SessionTicket");
+				Debug.Log("Logged in to PlayFab as " + player.playerId);
+			});
+	}
 
-    /// <summary>
-    /// Gives the login's data. The logged-on player stays as it is.
-    /// </summary>
-    public IObservable<JSONObject> LoginWithFacebook(string accessToken, bool createAccount)
-    {
-        return Post("LoginWithFacebook", new { AccessToken = accessToken, CreateAccount = createAccount }, null);
-    }
+	/// <summary>
+	/// Gives the login's data. The logged-on player stays as it is.
+	/// </summary>
+	public IObservable<JSONObject> LoginWithFacebook(string accessToken, bool createAccount)
+	{
+		return Post("LoginWithFacebook", new { AccessToken = accessToken, CreateAccount = createAccount }, null);
+	}
 
-    public IObservable<JSONObject> LinkCustomId(string customId, bool forceLink, string sessionTicket)
-    {
-        return Post("LinkCustomID", new { CustomId = customId, ForceLink = forceLink }, sessionTicket);
-    }
+	public IObservable<JSONObject> LinkCustomId(string customId, bool forceLink, string sessionTicket)
+	{
+		return Post("LinkCustomID", new { CustomId = customId, ForceLink = forceLink }, sessionTicket);
+	}
 
-    public IObservable<JSONObject> LinkFacebookAccount(string accessToken)
-    {
-        return WithSession("LinkFacebookAccount", new { AccessToken = accessToken });
-    }
+	public IObservable<JSONObject> LinkFacebookAccount(string accessToken)
+	{
+		return WithSession("LinkFacebookAccount", new { AccessToken = accessToken });
+	}
 
-    public IObservable<Leaderboard> GetLeaderboardTop(string statisticName, int count)
-    {
-        return WithSession("GetLeaderboard", new { StatisticName = statisticName, StartPosition = 0, MaxResultsCount = count })
-            .Select(data => new Leaderboard
-            {
-                Entries = JSONExtracting.asJSONObject(data, "Leaderboard", JSONObject.Type.ARRAY).list
-                    .Select(e => new Leaderboard.Entry { PlayerId = JSONExtracting.asString(e, "PlayFabId"), StatValue = JSONExtracting.asInt(e, "StatValue", () => 0) })
-                    .ToList()
-            });
-    }
+	public IObservable<Leaderboard> GetLeaderboardTop(string statisticName, int count)
+	{
+		return WithSession("GetLeaderboard", new { StatisticName = statisticName, MaxResultsCount = count })
+			.Select(data => new Leaderboard
+			{
+				Entries = data.GetField("Leaderboard").list.Select(e => new Leaderboard.Entry { PlayerId = JSONExtracting.asString(e, "PlayFabId"), StatValue = (int)e.GetField("StatValue").n }).ToList()
+			});
+	}
 
-    /// <summary>
-    /// Gives the user data of that player, each entry with its escaped "Value".
-    /// </summary>
-    public IObservable<JSONObject> GetUserData(List<string> keys, string playFabId)
-    {
-        return WithSession("GetUserData", new { Keys = keys, PlayFabId = playFabId })
-            .Select(data => JSONExtracting.asJSONObject(data, "Data", JSONObject.Type.OBJECT));
-    }
+	public IObservable<JSONObject> GetUserData(List<string> keys, string playFabId)
+	{
+		return WithSession("GetUserData", new { Keys = keys, PlayFabId = playFabId })
+			.Select(data => data.GetField("Data"));
+	}
 
-    public IObservable<Dictionary<string, string>> GetPlayFabToFacebookIdMapping(List<string> facebookIds)
-    {
-        return WithSession("GetPlayFabIDsFromFacebookIDs", new { FacebookIDs = facebookIds })
-            .Select(data => JSONExtracting.asJSONObject(data, "Data", JSONObject.Type.ARRAY).list
-                .ToDictionary(pair => JSONExtracting.asString(pair, "PlayFabId"), pair => JSONExtracting.asString(pair, "FacebookId")));
-    }
+	public IObservable<Dictionary<string, string>> GetPlayFabToFacebookIdMapping(List<string> facebookIds)
+	{
+		return WithSession("GetPlayFabIDsFromFacebookIDs", new { FacebookIDs = facebookIds })
+			.Select(data => data.GetField("Data").list.ToDictionary(pair => JSONExtracting.asString(pair, "PlayFabId"), pair => JSONExtracting.asString(pair, "FacebookId")));
+	}
 
-    /// <summary>
-    /// Links this device's CustomId to the social account, so that the device logs in to it.
-    /// </summary>
-    public IObservable<JSONObject> RelinkDeviceToSocial(AccountData socialData)
-    {
-        return LinkCustomId(customId, true, socialData.SessionTicket);
-    }
+	/// <summary>
+	/// Links this device's CustomId to the social account, so that the device logs in to it.
+	/// </summary>
+	public IObservable<JSONObject> RelinkDeviceToSocial(AccountData socialData)
+	{
+		return LinkCustomId(customId, true, socialData.SessionTicket);
+	}
 
-    public IObservable<JSONObject> UpdateUserData(Dictionary<string, string> data, string sessionTicket)
-    {
-        return Post("UpdateUserData", new { Data = data }, sessionTicket);
-    }
+	public IObservable<JSONObject> UpdateUserData(Dictionary<string, string> data, string sessionTicket)
+	{
+		return Post("UpdateUserData", new { Data = data }, sessionTicket);
+	}
 
-    IObservable<JSONObject> WithSession(string call, object request)
-    {
-        return sessionTicket.Where(t => t != null).Take(1).SelectMany(t => Post(call, request, t));
-    }
+	IObservable<JSONObject> WithSession(string call, object request)
+	{
+		return sessionTicket.Where(t => t != null).Take(1).SelectMany(t => Post(call, request, t));
+	}
 
-    /// <summary>
-    /// Gives the "data" of PlayFab's answer, or a PlayFabException when it holds an error.
-    /// </summary>
-    public IObservable<JSONObject> Post(string call, object request, string sessionTicket)
-    {
-        return Observable.Start(() =>
-        {
-            var message = new HttpRequestMessage(HttpMethod.Post, settings.PlayFabUrl + "/Client/" + call)
-            {
-                Content = new StringContent(JsonSerializer.Serialize(request), Encoding.UTF8, "application/json")
-            };
-            if (sessionTicket != null)
-            {
-                message.Headers.Add("X-Authorization", sessionTicket);
-            }
-            var answer = JSONObject.Create(new StreamReader(http.Send(message).Content.ReadAsStream()).ReadToEnd());
-            var error = JSONExtracting.asString(answer, "error");
-            if (error != null)
-            {
-                throw new PlayFabException(error == "AccountNotFound" ? PlayFabError.ACCOUNT_NOT_FOUND : PlayFabError.OTHER, call + ": " + error);
-            }
-            return answer.GetField("data");
-        });
-    }
+	// Gives the answer's "data", or a PlayFabException for its "error".
+	public IObservable<JSONObject> Post(string call, object request, string sessionTicket)
+	{
+		return Observable.Start(() =>
+		{
+			var message = new HttpRequestMessage(HttpMethod.Post, settings.PlayFabUrl + "/Client/" + call)
+			{
+				Content = new StringContent(JsonSerializer.Serialize(request), Encoding.UTF8, "application/json")
+			};
+			if (sessionTicket != null)
+			{
+				message.Headers.Add("X-Authorization", sessionTicket);
+			}
+			var answer = JSONObject.Create(http.Send(message).Content.ReadAsStringAsync().Result);
+			var error = JSONExtracting.asString(answer, "error");
+			if (error != null)
+			{
+				throw new PlayFabException(error == "AccountNotFound" ? PlayFabError.ACCOUNT_NOT_FOUND : PlayFabError.OTHER, call + ": " + error);
+			}
+			return answer.GetField("data");
+		});
+	}
 }

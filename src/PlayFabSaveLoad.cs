@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
 using Zenject;
@@ -9,14 +7,14 @@ using Zenject;
 /// </summary>
 public class PlayFabSaveLoad
 {
-    public const string SAVE_KEY = "PlayerData";
+	public const string SAVE_KEY = "PlayerData";
 
-    [Inject] PlayFabClient playFabClient;
+	[Inject] PlayFabClient playFabClient;
 
-    public IObservable<JSONObject> CopyToCloud(PlayerData player, string playFabId, string sessionTicket)
-    {
-        Debug.Log("Copying local progress to " + playFabId);
-        var save = JsonSerializer.Serialize(new { Followers = player.Followers.Value });
-        return playFabClient.UpdateUserData(new Dictionary<string, string> { [SAVE_KEY] = save }, sessionTicket);
-    }
+	public IObservable<JSONObject> CopyToCloud(PlayerData player, string playFabId, string sessionTicket)
+	{
+		Debug.Log("Copying local progress to " + playFabId);
+		var save = JsonSerializer.Serialize(new { Followers = player.Followers.Value });
+		return playFabClient.UpdateUserData(new Dictionary<string, string> { [SAVE_KEY] = save }, sessionTicket);
+	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UniRx;
 
 /// <summary>
@@ -6,14 +5,14 @@ using UniRx;
 /// </summary>
 public class PlayerData
 {
-    public string playerId;
-    public ReactiveProperty<long> Followers = new ReactiveProperty<long>(0);
-    public PublicPlayerData NextBoss = new PublicPlayerData();
+	public string playerId;
+	public ReactiveProperty<long> Followers = new ReactiveProperty<long>(0);
+	public PublicPlayerData NextBoss = new PublicPlayerData();
 
-    // Seconds left of the current co-star.
-    public ReactiveProperty<float> CoStarTimer = new ReactiveProperty<float>(0f);
-    public ReactiveProperty<string> CurrentCoStar = new ReactiveProperty<string>(string.Empty);
+	// Seconds left of the current co-star.
+	public ReactiveProperty<float> CoStarTimer = new ReactiveProperty<float>(0f);
+	public ReactiveProperty<string> CurrentCoStar = new ReactiveProperty<string>(string.Empty);
 
-    // PlayFab id to Facebook id of the player's Facebook friends.
-    public ReactiveProperty<Dictionary<string, string>> PlayFabToFBIds = new ReactiveProperty<Dictionary<string, string>>(new Dictionary<string, string>());
+	// PlayFab id to Facebook id of the player's Facebook friends.
+	public ReactiveProperty<Dictionary<string, string>> PlayFabToFBIds = new ReactiveProperty<Dictionary<string, string>>(new Dictionary<string, string>());
 }

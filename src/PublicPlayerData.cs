@@ -3,8 +3,8 @@
 /// </summary>
 public class PublicPlayerData
 {
-    public string playerId;
-    public Avatar avatar;
-    public TierID leaderboardTier;
-    public long timestamp;
+	public string playerId;
+	public Avatar avatar;
+	public TierID leaderboardTier;
+	public long timestamp;
 }

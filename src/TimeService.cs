@@ -1,9 +1,7 @@
-using System;
-
 public class TimeService
 {
-    public long NowTicks()
-    {
-        return DateTime.UtcNow.Ticks;
-    }
+	public long NowTicks()
+	{
+		return DateTime.UtcNow.Ticks;
+	}
 }

@@ -1,8 +1,6 @@
-using System;
-
 public class VersionMismatchException : Exception
 {
-    public VersionMismatchException(string message) : base(message)
-    {
-    }
+	public VersionMismatchException(string message) : base(message)
+	{
+	}
 }

@@ -1,19 +1,17 @@
 // Stand-in for the Unity engine, which is not rebuilt: only the members that the game's scripts
 // and the example's scene call.
-using System;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine;
 
 public class Object
 {
-    public string name;
+	public string name;
 }
 
 public class Component : Object
 {
-    public GameObject gameObject;
+	public GameObject gameObject;
 }
 
 public class MonoBehaviour : Component
@@ -26,41 +24,41 @@ public class SerializeField : Attribute
 
 public class GameObject : Object
 {
-    readonly List<Component> components = new List<Component>();
+	readonly List<Component> components = new List<Component>();
 
-    public bool activeSelf { get; private set; } = true;
+	public bool activeSelf { get; private set; } = true;
 
-    public GameObject(string name)
-    {
-        this.name = name;
-    }
+	public GameObject(string name)
+	{
+		this.name = name;
+	}
 
-    public T AddComponent<T>() where T : Component, new()
-    {
-        var component = new T { gameObject = this };
-        components.Add(component);
-        return component;
-    }
+	public T AddComponent<T>() where T : Component, new()
+	{
+		var component = new T { gameObject = this };
+		components.Add(component);
+		return component;
+	}
 
-    public void SetActive(bool value)
-    {
-        if (value != activeSelf)
-        {
-            activeSelf = value;
-            SendMessage(value ? "OnEnable" : "OnDisable");
-        }
-    }
+	public void SetActive(bool value)
+	{
+		if (value != activeSelf)
+		{
+			activeSelf = value;
+			SendMessage(value ? "OnEnable" : "OnDisable");
+		}
+	}
 
-    /// <summary>
-    /// Calls the named method, public or not, on every component that has it.
-    /// </summary>
-    public void SendMessage(string methodName)
-    {
-        foreach (var component in components)
-        {
-            component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
-        }
-    }
+	/// <summary>
+	/// Calls the named method, public or not, on every component that has it.
+	/// </summary>
+	public void SendMessage(string methodName)
+	{
+		foreach (var component in components)
+		{
+			component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
+		}
+	}
 }
 
 public class Texture : Object
@@ -69,64 +67,64 @@ public class Texture : Object
 
 public class Material : Object
 {
-    readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+	readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-    public Material(Material source = null)
-    {
-        if (source != null)
-        {
-            textures = new Dictionary<string, Texture>(source.textures);
-        }
-    }
+	public Material(Material source = null)
+	{
+		if (source != null)
+		{
+			textures = new Dictionary<string, Texture>(source.textures);
+		}
+	}
 
-    public void SetTexture(string name, Texture value) => textures[name] = value;
+	public void SetTexture(string name, Texture value) => textures[name] = value;
 
-    public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
+	public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
 }
 
 public struct Color
 {
-    public float r, g, b, a;
+	public float r, g, b, a;
 
-    public Color(float r, float g, float b, float a = 1f)
-    {
-        this.r = r;
-        this.g = g;
-        this.b = b;
-        this.a = a;
-    }
+	public Color(float r, float g, float b, float a = 1f)
+	{
+		this.r = r;
+		this.g = g;
+		this.b = b;
+		this.a = a;
+	}
 }
 
 public static class Mathf
 {
-    public static float Ceil(float f) => MathF.Ceiling(f);
+	public static float Ceil(float f) => MathF.Ceiling(f);
 
-    public static float Max(float a, float b) => Math.Max(a, b);
+	public static float Max(float a, float b) => Math.Max(a, b);
 }
 
 public static class Random
 {
-    public static int Range(int minInclusive, int maxExclusive) => System.Random.Shared.Next(minInclusive, maxExclusive);
+	public static int Range(int minInclusive, int maxExclusive) => System.Random.Shared.Next(minInclusive, maxExclusive);
 }
 
 public static class Debug
 {
-    public static void Log(object message) => Console.WriteLine(message);
+	public static void Log(object message) => Console.WriteLine(message);
 
-    public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+	public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 
-    public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
+	public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
 }
 
 public static class Application
 {
-    /// <summary>
-    /// A setting here: the example and the tests point it at a folder of their own.
-    /// </summary>
-    public static string persistentDataPath = Environment.CurrentDirectory;
+	/// <summary>
+	/// A setting here: the example and the tests point it at a folder of their own.
+	/// </summary>
+	public static string persistentDataPath = Environment.CurrentDirectory;
 }
 
 public static class SystemInfo
 {
-    public static string deviceUniqueIdentifier => Environment.MachineName;
+	public static string deviceUniqueIdentifier => Environment.MachineName;
 }

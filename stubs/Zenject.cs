@@ -1,8 +1,5 @@
 // Stand-in for Zenject, which no registry serves: a container of singletons per type and id that
 // fills [Inject] fields and calls [Inject] methods by reflection.
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -10,93 +7,93 @@ namespace Zenject;
 
 public class InjectAttribute : Attribute
 {
-    public object Id;
+	public object Id;
 }
 
 public interface IInitializable
 {
-    void Initialize();
+	void Initialize();
 }
 
 public abstract class MonoInstaller : MonoBehaviour
 {
-    public DiContainer Container;
+	public DiContainer Container;
 
-    public abstract void InstallBindings();
+	public abstract void InstallBindings();
 }
 
 public class ConcreteBinder
 {
-    internal Type Type;
-    internal Type[] Contracts;
-    internal object Id, Instance;
+	internal Type Type;
+	internal Type[] Contracts;
+	internal object Id, Instance;
 
-    public ConcreteBinder WithId(object id)
-    {
-        Id = id;
-        return this;
-    }
+	public ConcreteBinder WithId(object id)
+	{
+		Id = id;
+		return this;
+	}
 
-    public ConcreteBinder FromInstance(object instance)
-    {
-        Instance = instance;
-        return this;
-    }
+	public ConcreteBinder FromInstance(object instance)
+	{
+		Instance = instance;
+		return this;
+	}
 
-    // Every binding here is a singleton.
-    public void AsSingle()
-    {
-    }
+	// Every binding here is a singleton.
+	public void AsSingle()
+	{
+	}
 }
 
 public class DiContainer
 {
-    const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-    readonly List<ConcreteBinder> bindings = new List<ConcreteBinder>();
+	const BindingFlags MEMBERS = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+	readonly List<ConcreteBinder> bindings = new List<ConcreteBinder>();
 
-    public ConcreteBinder Bind<T>() => Add(typeof(T), typeof(T));
+	public ConcreteBinder Bind<T>() => Add(typeof(T), typeof(T));
 
-    public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray());
+	public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray());
 
-    public ConcreteBinder BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
+	public ConcreteBinder BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
 
-    public T Resolve<T>() => (T)Resolve(typeof(T), null);
+	public T Resolve<T>() => (T)Resolve(typeof(T), null);
 
-    public List<T> ResolveAll<T>() => bindings.Where(b => b.Contracts.Contains(typeof(T))).Select(b => (T)Instance(b)).ToList();
+	public List<T> ResolveAll<T>() => bindings.Where(b => b.Contracts.Contains(typeof(T))).Select(b => (T)Instance(b)).ToList();
 
-    public void Inject(object target)
-    {
-        foreach (var field in target.GetType().GetFields(MEMBERS))
-        {
-            var inject = field.GetCustomAttribute<InjectAttribute>();
-            if (inject != null)
-            {
-                field.SetValue(target, Resolve(field.FieldType, inject.Id));
-            }
-        }
-        foreach (var method in target.GetType().GetMethods(MEMBERS).Where(m => m.IsDefined(typeof(InjectAttribute))))
-        {
-            method.Invoke(target, null);
-        }
-    }
+	public void Inject(object target)
+	{
+		foreach (var field in target.GetType().GetFields(MEMBERS))
+		{
+			var inject = field.GetCustomAttribute<InjectAttribute>();
+			if (inject != null)
+			{
+				field.SetValue(target, Resolve(field.FieldType, inject.Id));
+			}
+		}
+		foreach (var method in target.GetType().GetMethods(MEMBERS).Where(m => m.IsDefined(typeof(InjectAttribute))))
+		{
+			method.Invoke(target, null);
+		}
+	}
 
-    ConcreteBinder Add(Type type, params Type[] contracts)
-    {
-        var binding = new ConcreteBinder { Type = type, Contracts = contracts };
-        bindings.Add(binding);
-        return binding;
-    }
+	ConcreteBinder Add(Type type, params Type[] contracts)
+	{
+		var binding = new ConcreteBinder { Type = type, Contracts = contracts };
+		bindings.Add(binding);
+		return binding;
+	}
 
-    object Resolve(Type type, object id) => Instance(bindings.Single(b => b.Contracts.Contains(type) && Equals(b.Id, id)));
+	object Resolve(Type type, object id) => Instance(bindings.Single(b => b.Contracts.Contains(type) && Equals(b.Id, id)));
 
-    object Instance(ConcreteBinder binding)
-    {
-        if (binding.Instance == null)
-        {
-            // Kept before injecting, so that classes that inject each other share it.
-            binding.Instance = Activator.CreateInstance(binding.Type);
-            Inject(binding.Instance);
-        }
-        return binding.Instance;
-    }
+	object Instance(ConcreteBinder binding)
+	{
+		if (binding.Instance == null)
+		{
+			// Kept before injecting, so that classes that inject each other share it.
+			binding.Instance = Activator.CreateInstance(binding.Type);
+			Inject(binding.Instance);
+		}
+		return binding.Instance;
+	}
 }
