@@ -20,9 +20,6 @@ public class Scene
 	public readonly Image CoStarFace;
 	public readonly SyncUI SyncUI;
 
-	/// <summary>
-	/// A server that is given stands for the same backend after a restart.
-	/// </summary>
 	public Scene(string persistentDataPath, PlayFabServer server = null)
 	{
 		Server = server ?? new PlayFabServer("http://127.0.0.1:" + FreePort());
@@ -38,10 +35,11 @@ public class Scene
 		CoStarTimerText = hud.AddComponent<Text>();
 		CoStarFace = hud.AddComponent<Image>();
 		CoStarFace.material = new Material();
-		Serialize(coStarManager, "CoStarActive", CoStarActive);
-		Serialize(coStarManager, "CoStarInActive", CoStarInActive);
-		Serialize(coStarManager, "CoStarTimerText", CoStarTimerText);
-		Serialize(coStarManager, "CoStarFace", CoStarFace);
+		// The engine fills [SerializeField] fields from the scene file.
+		foreach (var name in new[] { "CoStarActive", "CoStarInActive", "CoStarTimerText", "CoStarFace" })
+		{
+			typeof(CoStarManager).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(coStarManager, GetType().GetField(name).GetValue(this));
+		}
 
 		var panel = new GameObject("SyncUI");
 		panel.SetActive(false);
@@ -58,12 +56,6 @@ public class Scene
 			initializable.Initialize();
 		}
 		hud.SendMessage("Start");
-	}
-
-	// The engine fills [SerializeField] fields from the scene file.
-	static void Serialize(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	static int FreePort()

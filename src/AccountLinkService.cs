@@ -5,10 +5,6 @@ public enum SocialPlatform
 	FACEBOOK
 }
 
-/// <summary>
-/// A conflict between the local progress and a social account's, and the account that the player
-/// chose.
-/// </summary>
 public class AccountLinkService
 {
 	public ReactiveProperty<AccountConflict> SocialAccountConflict = new ReactiveProperty<AccountConflict>();

@@ -7,10 +7,6 @@ public enum VoiceStyle
 	TWO
 }
 
-/// <summary>
-/// How a player or an NPC looks and sounds. Saved avatars and NPCs share one JSON format, which
-/// JSONToAvatar reads.
-/// </summary>
 public class Avatar
 {
 	public enum Gender

@@ -10,9 +10,6 @@ public enum EquippableItemType
 
 public static class EquippableItemParser
 {
-	/// <summary>
-	/// Reads "#RRGGBB" or "RRGGBB" as an opaque colour.
-	/// </summary>
 	public static Color HexToColor(string hex)
 	{
 		var rgb = Convert.ToInt32(hex.TrimStart('#'), 16);

@@ -11,7 +11,7 @@ public class GameInstaller : MonoInstaller
 
 	public override void InstallBindings()
 	{
-		Container.BindInstance(settings);
+		Container.Bind<GameSettings>().FromInstance(settings);
 		Container.Bind<GameObject>().WithId("Root").FromInstance(gameObject);
 		Container.Bind<PlayerData>().AsSingle();
 		Container.Bind<UIState>().AsSingle();

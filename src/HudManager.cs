@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class HudManager : MonoBehaviour
 {
-	/// <summary>
-	/// Minutes and seconds, as in 1:05. Minutes are not wrapped into hours.
-	/// </summary>
 	public static string formatSeconds(float seconds)
 	{
 		var whole = (int)seconds;

@@ -20,9 +20,6 @@ public static class JSONExtracting
 		return value != null ? (int)value.n : fallback();
 	}
 
-	/// <summary>
-	/// Gives an empty value of the type when the field is absent.
-	/// </summary>
 	public static JSONObject asJSONObject(JSONObject json, string name, JSONObject.Type type)
 	{
 		return field(json, name, type) ?? JSONObject.Create(type);

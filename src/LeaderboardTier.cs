@@ -6,9 +6,6 @@ public enum TierID
 	PLATINUM
 }
 
-/// <summary>
-/// A band of the followers leaderboard. Its id names the PlayFab statistic of its players.
-/// </summary>
 public class LeaderboardTier
 {
 	public readonly TierID Id;

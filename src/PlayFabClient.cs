@@ -24,8 +24,7 @@ public class PlayFabClient : IInitializable
 
 	public void Initialize()
 	{
-		// The CustomId that a Facebook sync stored wins over the device's id.
-		customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
+			customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
 		Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null)
 			.Subscribe(login =>
 			{
@@ -37,9 +36,6 @@ public class PlayFabClient : IInitializable
 			});
 	}
 
-	/// <summary>
-	/// Gives the login's data. The logged-on player stays as it is.
-	/// </summary>
 	public IObservable<JSONObject> LoginWithFacebook(string accessToken, bool createAccount)
 	{
 		return Post("LoginWithFacebook", new { AccessToken = accessToken, CreateAccount = createAccount }, null);

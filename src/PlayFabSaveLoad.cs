@@ -1,5 +1,4 @@
 using System.Text.Json;
-using UnityEngine;
 using Zenject;
 
 /// <summary>
@@ -13,7 +12,6 @@ public class PlayFabSaveLoad
 
 	public IObservable<JSONObject> CopyToCloud(PlayerData player, string playFabId, string sessionTicket)
 	{
-		Debug.Log("Copying local progress to " + playFabId);
 		var save = JsonSerializer.Serialize(new { Followers = player.Followers.Value });
 		return playFabClient.UpdateUserData(new Dictionary<string, string> { [SAVE_KEY] = save }, sessionTicket);
 	}

@@ -1,6 +1,3 @@
-/// <summary>
-/// What the game knows of another player, such as a boss.
-/// </summary>
 public class PublicPlayerData
 {
 	public string playerId;

@@ -1,5 +1,5 @@
-// Stand-in for the Facebook SDK, a sign-in service that is not rebuilt: an access token that
-// remembers its user, so that the PlayFab stand-in can ask who a token belongs to.
+// Stand-in for the Facebook SDK, a sign-in service that is not rebuilt: tokens remember their user,
+// so that the PlayFab stand-in can tell it.
 using System.Collections.Concurrent;
 
 namespace Facebook.Unity;

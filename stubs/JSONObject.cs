@@ -1,5 +1,5 @@
-// Stand-in for the JSONObject asset, which no registry serves: parses and prints over
-// System.Text.Json. String values stay in their escaped JSON form, as the callers expect.
+// Stand-in for the JSONObject asset, which no registry serves, over System.Text.Json. String values
+// stay in their escaped JSON form, as the callers expect.
 using System.Globalization;
 using System.Text.Json;
 

@@ -1,6 +1,5 @@
-// Stand-in for the PlayFab backend, a game's server that is not rebuilt: an HttpListener on the
-// URL it is given, keeping accounts in memory and answering the Client API calls that the game
-// makes, plus UpdatePlayerStatistics so that players can be made through the API.
+// Stand-in for the PlayFab backend, a game's server that is not rebuilt: an HttpListener keeping
+// accounts in memory, answering the game's Client API calls and UpdatePlayerStatistics.
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -52,7 +51,6 @@ public class PlayFabServer
 			{
 				response = new JsonObject { ["code"] = 400, ["status"] = "BadRequest", ["error"] = e.Message };
 			}
-			context.Response.StatusCode = (int)response["code"];
 			context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(response.ToJsonString()));
 			context.Response.Close();
 		}

@@ -1,5 +1,4 @@
-// Stand-in for UniRx, which no registry serves: each operator hands on to System.Reactive, whose
-// own names stay hidden from the game so that they do not clash with these.
+// Stand-in for UniRx, which no registry serves: each operator hands on to System.Reactive.
 using UnityEngine.UI;
 using Rx = System.Reactive.Linq.Observable;
 
@@ -39,11 +38,10 @@ public static class Observable
 
 	public static T Wait<T>(this IObservable<T> source) => Rx.Wait(source);
 
-	// As in Unity, an error that the subscriber does not handle is logged instead of ending
-	// the process.
+	// As in Unity, an unhandled error is logged instead of ending the process.
 	public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) => source.Subscribe(onNext, UnityEngine.Debug.LogException);
 
-	// Nothing destroys objects here, so the subscription lives as long as the process.
+	// Nothing is destroyed here, so subscriptions live as long as the process.
 	public static T AddTo<T>(this T disposable, UnityEngine.Object owner) where T : IDisposable => disposable;
 
 	public static IDisposable SubscribeToText(this IObservable<string> source, Text text) => source.Subscribe(value => text.text = value);

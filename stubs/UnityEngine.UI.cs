@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's UI and scene management: only the members that the game's
-// scripts and the example's scene call.
+// Stand-in for the Unity engine's UI and scene management: only the members that are called.
 
 namespace UnityEngine.UI
 {
@@ -20,9 +19,6 @@ namespace UnityEngine.SceneManagement
 	{
 		static int loadCount;
 
-		/// <summary>
-		/// How many scene reloads were asked for: the stand-in has no scenes to load.
-		/// </summary>
 		public static int LoadCount => loadCount;
 
 		public static void LoadScene(int sceneBuildIndex)

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, which is not rebuilt: only the members that the game's scripts
-// and the example's scene call.
+// Stand-in for the Unity engine, which is not rebuilt: only the members that are called.
 using System.Reflection;
 
 namespace UnityEngine;
@@ -49,9 +48,6 @@ public class GameObject : Object
 		}
 	}
 
-	/// <summary>
-	/// Calls the named method, public or not, on every component that has it.
-	/// </summary>
 	public void SendMessage(string methodName)
 	{
 		foreach (var component in components)
@@ -118,9 +114,6 @@ public static class Debug
 
 public static class Application
 {
-	/// <summary>
-	/// A setting here: the example and the tests point it at a folder of their own.
-	/// </summary>
 	public static string persistentDataPath = Environment.CurrentDirectory;
 }
 

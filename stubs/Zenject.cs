@@ -1,5 +1,4 @@
-// Stand-in for Zenject, which no registry serves: a container of singletons per type and id that
-// fills [Inject] fields and calls [Inject] methods by reflection.
+// Stand-in for Zenject, which no registry serves: singletons per type and id, injected by reflection.
 using System.Reflection;
 using UnityEngine;
 
@@ -54,8 +53,6 @@ public class DiContainer
 	public ConcreteBinder Bind<T>() => Add(typeof(T), typeof(T));
 
 	public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)).ToArray());
-
-	public ConcreteBinder BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
 
 	public T Resolve<T>() => (T)Resolve(typeof(T), null);
 

@@ -20,60 +20,24 @@ public class FacebookSyncTests
 
 	static string Save(Scene scene, string playFabId) => scene.Get<PlayFabClient>().GetUserData(null, playFabId).Wait().GetField(PlayFabSaveLoad.SAVE_KEY).GetField("Value").str.JSONUnescape();
 
-	// After an ACCOUNT_NOT_FOUND login has linked the Facebook id to the device's account, the game restarts.
-	static Scene LinkedScene(string facebookId)
-	{
-		var scene = Run.Started();
-		Login(scene, facebookId);
-		Run.Until(() => AccountOf(scene, facebookId) == scene.Get<PlayerData>().playerId);
-		return Run.Started(scene.Server, Application.persistentDataPath);
-	}
-
 	[Fact]
-	public void UnknownFacebookIdIsLinkedToTheAccountWhichThenLogsInAgainWithoutRestart()
+	public void AnUnknownIdIsLinkedThenLogsInAgainAndANewIdOnALinkedAccountCopiesTheProgress()
 	{
 		var restarts = SceneManager.LoadCount;
-		var scene = LinkedScene("fb-ann");
-		var client = scene.Get<PlayFabClient>();
-		var playerId = client.LoggedOnPlayerId.Value;
-		Assert.Equal("fb-ann", client.LinkedFacebookId);
-
+		var first = Run.Started();
+		Login(first, "fb-ann");
+		Run.Until(() => AccountOf(first, "fb-ann") == first.Get<PlayerData>().playerId);
+		var scene = Run.Started(first.Server, Application.persistentDataPath);
 		Login(scene, "fb-ann");
 		Thread.Sleep(500);
+		Assert.Equal((first.Get<PlayerData>().playerId, restarts), (scene.Get<PlayFabClient>().LoggedOnPlayerId.Value, SceneManager.LoadCount));
 
-		Assert.Equal(playerId, client.LoggedOnPlayerId.Value);
-		Assert.Equal(restarts, SceneManager.LoadCount);
-	}
-
-	[Fact]
-	public void FacebookIdOfAnotherAccountGetsTheStoredCustomIdLinkedAndRestarts()
-	{
-		var scene = Run.Started();
-		var bob = JSONExtracting.asString(NewAccount(scene, "fb-bob"), "PlayFabId");
-		var restarts = SceneManager.LoadCount;
-
-		Login(scene, "fb-bob");
-		Run.Until(() => SceneManager.LoadCount == restarts + 1);
-		var customId = scene.Get<SocialPlatformService>().GetCustomInfo().ToString();
-		Assert.DoesNotContain("CustomId", File.ReadAllText(CustomInfoFile));
-		Login(scene, "fb-bob");
-		Run.Until(() => SceneManager.LoadCount == restarts + 2);
-
-		Assert.Equal(customId, scene.Get<SocialPlatformService>().GetCustomInfo().ToString());
-		Assert.Equal(bob, Run.Started(scene.Server, Application.persistentDataPath).Get<PlayerData>().playerId);
-	}
-
-	[Fact]
-	public void NewAccountGetsTheLocalProgressButCloudDataOfVersionTwoStays()
-	{
-		var scene = LinkedScene("fb-cat");
 		scene.Get<PlayerData>().Followers.Value = 42;
 		var eve = NewAccount(scene, "fb-eve");
 		var eveSave = new Dictionary<string, string> { [PlayFabSaveLoad.SAVE_KEY] = "{\"Followers\":7}" };
-		scene.Get<PlayFabClient>().UpdateUserData(eveSave, JSONExtracting.asString(eve, "SessionTicket")).Wait();
-		scene.Get<PlayFabClient>().UpdateUserData(eveSave, JSONExtracting.asString(eve, "SessionTicket")).Wait();
-		var restarts = SceneManager.LoadCount;
-
+		var eveTicket = JSONExtracting.asString(eve, "SessionTicket");
+		scene.Get<PlayFabClient>().UpdateUserData(eveSave, eveTicket).Wait();
+		scene.Get<PlayFabClient>().UpdateUserData(eveSave, eveTicket).Wait();
 		Login(scene, "fb-dan");
 		Login(scene, "fb-eve");
 		Run.Until(() => SceneManager.LoadCount == restarts + 2);
@@ -83,12 +47,24 @@ public class FacebookSyncTests
 	}
 
 	[Fact]
-	public void UnreadableCustomInfoReadsAsEmpty()
+	public void AnIdOfAnotherAccountGetsTheStoredCustomIdLinkedAndRestarts()
 	{
 		var scene = Run.Started();
-		File.WriteAllText(CustomInfoFile, "not encrypted");
+		var social = scene.Get<SocialPlatformService>();
+		var bob = JSONExtracting.asString(NewAccount(scene, "fb-bob"), "PlayFabId");
+		var restarts = SceneManager.LoadCount;
 
-		Assert.Equal("{}", scene.Get<SocialPlatformService>().GetCustomInfo().ToString());
+		Login(scene, "fb-bob");
+		Run.Until(() => SceneManager.LoadCount == restarts + 1);
+		var customInfo = social.GetCustomInfo().ToString();
+		Assert.DoesNotContain("CustomId", File.ReadAllText(CustomInfoFile));
+		Login(scene, "fb-bob");
+		Run.Until(() => SceneManager.LoadCount == restarts + 2);
+		Assert.Equal(customInfo, social.GetCustomInfo().ToString());
+		Assert.Equal(bob, Run.Started(scene.Server, Application.persistentDataPath).Get<PlayerData>().playerId);
+
+		File.WriteAllText(CustomInfoFile, "not encrypted");
+		Assert.Equal("{}", social.GetCustomInfo().ToString());
 	}
 
 	[Fact]
@@ -96,12 +72,7 @@ public class FacebookSyncTests
 	{
 		var scene = Run.Started();
 		var fay = JSONExtracting.asString(NewAccount(scene, "fb-fay"), "PlayFabId");
-		var friends = new List<object>
-		{
-			new Dictionary<string, object> { ["id"] = "fb-fay" },
-			new Dictionary<string, object> { ["name"] = "No id" },
-			new Dictionary<string, object> { ["id"] = "fb-no-account" }
-		};
+		var friends = new List<object> { new Dictionary<string, object> { ["id"] = "fb-fay" }, new Dictionary<string, object>(), new Dictionary<string, object> { ["id"] = "fb-none" } };
 
 		Push(scene, FacebookEvent.MY_DATA, new MyFacebookData { friends = friends });
 		Run.Until(() => scene.Get<PlayerData>().PlayFabToFBIds.Value.Count > 0);

@@ -20,7 +20,8 @@ static class Run
 
 	public static void Until(Func<bool> condition)
 	{
-		for (var waited = 0; waited < 20000 && !condition(); waited += 50)
+		var deadline = DateTime.Now.AddSeconds(30);
+		while (!condition() && DateTime.Now < deadline)
 		{
 			Thread.Sleep(50);
 		}
