@@ -7,8 +7,7 @@ using UnityEngine.UI;
 using Zenject;
 
 /// <summary>
-/// The host's part: the scene's objects, the installer and the PlayFab stand-in, joined and
-/// started as the engine would: inject, initialize, then Start.
+/// The host's part: the scene's objects and the PlayFab stand-in, joined as the engine would.
 /// </summary>
 public class Scene
 {
@@ -22,7 +21,12 @@ public class Scene
 
 	public Scene(string persistentDataPath, PlayFabServer server = null)
 	{
-		Server = server ?? new PlayFabServer("http://127.0.0.1:" + FreePort());
+		// The system picks a free port.
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Server = server ?? new PlayFabServer(url);
 		Application.persistentDataPath = persistentDataPath;
 
 		var installer = new GameObject("Root").AddComponent<GameInstaller>();
@@ -56,14 +60,5 @@ public class Scene
 			initializable.Initialize();
 		}
 		hud.SendMessage("Start");
-	}
-
-	static int FreePort()
-	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		return port;
 	}
 }

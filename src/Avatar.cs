@@ -37,7 +37,7 @@ public class Avatar
 
 	public static string[] AvailableSkinColors()
 	{
-		return new[] { "#F1C27D", "#E0AC69", "#C68642", "#8D5524" };
+		return new[] { "#F1C27D", "#C68642", "#8D5524" };
 	}
 
 	public static Color DefaultEyeColor(Gender gender)

@@ -7,7 +7,7 @@ using Zenject;
 /// </summary>
 public class CoStarRunner : IInitializable
 {
-	static readonly TimeSpan TICK = TimeSpan.FromSeconds(0.1);
+	const float TICK_SECONDS = 0.1f;
 
 	[Inject] PlayerData player;
 
@@ -17,8 +17,8 @@ public class CoStarRunner : IInitializable
 	{
 		player.CoStarTimer.Subscribe(t => CoStarActive.Value = t > 0);
 
-		Observable.Interval(TICK)
+		Observable.Interval(TimeSpan.FromSeconds(TICK_SECONDS))
 			.Where(_ => player.CoStarTimer.Value > 0)
-			.Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - (float)TICK.TotalSeconds));
+			.Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - TICK_SECONDS));
 	}
 }

@@ -2,10 +2,7 @@ using UnityEngine;
 
 public enum EquippableItemType
 {
-	HAIR,
-	TOP,
-	BOTTOM,
-	SHOES
+	HAIR
 }
 
 public static class EquippableItemParser

@@ -7,8 +7,7 @@ public enum FacebookEvent
 }
 
 /// <summary>
-/// Carries the Facebook SDK's results to the game: LOGIN with an AccessToken, MY_DATA with a
-/// MyFacebookData.
+/// The Facebook SDK's results: LOGIN with an AccessToken, MY_DATA with a MyFacebookData.
 /// </summary>
 public class FacebookService
 {

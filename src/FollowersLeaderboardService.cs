@@ -2,9 +2,8 @@ using UniRx;
 using Zenject;
 
 /// <summary>
-/// The tiers of the followers leaderboard, lowest first, and the player's tier, which follows
-/// the player's followers. Each query gives at least one tier: at the bottom or the top the
-/// player's own tier stands in.
+/// The tiers, lowest first, and the player's tier by followers. Each query gives at least one
+/// tier: at the bottom or the top the player's own tier stands in.
 /// </summary>
 public class FollowersLeaderboardService
 {
@@ -12,10 +11,9 @@ public class FollowersLeaderboardService
 
 	public readonly List<LeaderboardTier> LeaderboardTiers = new List<LeaderboardTier>
 	{
-		new LeaderboardTier(TierID.BRONZE, 0),
-		new LeaderboardTier(TierID.SILVER, 1000),
-		new LeaderboardTier(TierID.GOLD, 10000),
-		new LeaderboardTier(TierID.PLATINUM, 100000)
+		new LeaderboardTier { Id = TierID.BRONZE, MinFollowers = 0 },
+		new LeaderboardTier { Id = TierID.SILVER, MinFollowers = 1000 },
+		new LeaderboardTier { Id = TierID.GOLD, MinFollowers = 10000 }
 	};
 
 	public ReactiveProperty<LeaderboardTier> CurrentLeaderboardTier = new ReactiveProperty<LeaderboardTier>();

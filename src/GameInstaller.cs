@@ -3,7 +3,6 @@ using Zenject;
 
 /// <summary>
 /// Binds the game's services as singletons, and the GameObject it sits on as "Root".
-/// SocialPlatformService, PlayFabClient and CoStarRunner are started as IInitializable.
 /// </summary>
 public class GameInstaller : MonoInstaller
 {

@@ -2,18 +2,11 @@ public enum TierID
 {
 	BRONZE,
 	SILVER,
-	GOLD,
-	PLATINUM
+	GOLD
 }
 
 public class LeaderboardTier
 {
-	public readonly TierID Id;
-	public readonly long MinFollowers;
-
-	public LeaderboardTier(TierID id, long minFollowers)
-	{
-		Id = id;
-		MinFollowers = minFollowers;
-	}
+	public TierID Id;
+	public long MinFollowers;
 }

@@ -19,21 +19,21 @@ public class PlayFabClient : IInitializable
 	public ReactiveProperty<string> LoggedOnPlayerId = new ReactiveProperty<string>();
 	public string LinkedFacebookId;
 
-	ReactiveProperty<string> sessionTicket = new ReactiveProperty<string>();
+	// Observable.Start keeps its result: each call reuses this login.
+	IObservable<JSONObject> login;
 	string customId;
 
 	public void Initialize()
 	{
-			customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
-		Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null)
-			.Subscribe(login =>
-			{
-				LinkedFacebookId = JSONExtracting.asString(login.GetField("InfoResultPayload").GetField("AccountInfo").GetField("FacebookInfo"), "FacebookId");
-				player.playerId = JSONExtracting.asString(login, "PlayFabId");
-				LoggedOnPlayerId.Value = player.playerId;
-				sessionTicket.Value = JSONExtracting.asString(login, "SessionTicket");
-				Debug.Log("Logged in to PlayFab as " + player.playerId);
-			});
+		customId = JSONExtracting.asString(socialPlatformService.GetCustomInfo(), "CustomId", () => SystemInfo.deviceUniqueIdentifier);
+		login = Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null);
+		login.Subscribe(data =>
+		{
+			LinkedFacebookId = JSONExtracting.asString(data.GetField("InfoResultPayload").GetField("AccountInfo").GetField("FacebookInfo"), "FacebookId");
+			player.playerId = JSONExtracting.asString(data, "PlayFabId");
+			LoggedOnPlayerId.Value = player.playerId;
+			Debug.Log("Logged in to PlayFab as " + player.playerId);
+		});
 	}
 
 	public IObservable<JSONObject> LoginWithFacebook(string accessToken, bool createAccount)
@@ -72,9 +72,7 @@ public class PlayFabClient : IInitializable
 			.Select(data => data.GetField("Data").list.ToDictionary(pair => JSONExtracting.asString(pair, "PlayFabId"), pair => JSONExtracting.asString(pair, "FacebookId")));
 	}
 
-	/// <summary>
-	/// Links this device's CustomId to the social account, so that the device logs in to it.
-	/// </summary>
+	// The device logs in to the social account from now on.
 	public IObservable<JSONObject> RelinkDeviceToSocial(AccountData socialData)
 	{
 		return LinkCustomId(customId, true, socialData.SessionTicket);
@@ -87,7 +85,7 @@ public class PlayFabClient : IInitializable
 
 	IObservable<JSONObject> WithSession(string call, object request)
 	{
-		return sessionTicket.Where(t => t != null).Take(1).SelectMany(t => Post(call, request, t));
+		return login.SelectMany(data => Post(call, request, JSONExtracting.asString(data, "SessionTicket")));
 	}
 
 	// Gives the answer's "data", or a PlayFabException for its "error".
@@ -99,10 +97,7 @@ public class PlayFabClient : IInitializable
 			{
 				Content = new StringContent(JsonSerializer.Serialize(request), Encoding.UTF8, "application/json")
 			};
-			if (sessionTicket != null)
-			{
-				message.Headers.Add("X-Authorization", sessionTicket);
-			}
+			message.Headers.Add("X-Authorization", sessionTicket);
 			var answer = JSONObject.Create(http.Send(message).Content.ReadAsStringAsync().Result);
 			var error = JSONExtracting.asString(answer, "error");
 			if (error != null)

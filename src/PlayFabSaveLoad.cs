@@ -1,9 +1,6 @@
 using System.Text.Json;
 using Zenject;
 
-/// <summary>
-/// Keeps the player's progress in PlayFab's user data, as one entry.
-/// </summary>
 public class PlayFabSaveLoad
 {
 	public const string SAVE_KEY = "PlayerData";

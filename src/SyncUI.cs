@@ -58,5 +58,10 @@ public class SyncUI : MonoBehaviour
 
     void OnEnable()
     {
+        var conflict = accountLinkService.SocialAccountConflict.Value;
+        localPlayTime.text = HudManager.formatSeconds(conflict.LocalData.PlayTime);
+        localFollowers.text = conflict.LocalData.Followers.ToString();
+        cloudPlayTime.text = HudManager.formatSeconds(conflict.SocialData.PlayTime);
+        cloudFollowers.text = conflict.SocialData.Followers.ToString();
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Facebook SDK, a sign-in service that is not rebuilt: tokens remember their user,
-// so that the PlayFab stand-in can tell it.
+// Stand-in for the Facebook SDK, a sign-in service that is not rebuilt: tokens know their user.
 using System.Collections.Concurrent;
 
 namespace Facebook.Unity;

@@ -1,6 +1,4 @@
-// Stand-in for the JSONObject asset, which no registry serves, over System.Text.Json. String values
-// stay in their escaped JSON form, as the callers expect.
-using System.Globalization;
+// Stand-in for the JSONObject asset, which no registry serves. Strings stay escaped, as callers expect.
 using System.Text.Json;
 
 public class JSONObject
@@ -31,9 +29,6 @@ public class JSONObject
 		list.Add(value);
 	}
 
-	/// <summary>
-	/// The value is stored as given: a caller escapes it first when it needs to.
-	/// </summary>
 	public void SetField(string name, string value)
 	{
 		var field = new JSONObject { type = Type.STRING, str = value };
@@ -57,12 +52,8 @@ public class JSONObject
 				return "[" + string.Join(",", list) + "]";
 			case Type.STRING:
 				return "\"" + str + "\"";
-			case Type.NUMBER:
-				return n.ToString(CultureInfo.InvariantCulture);
-			case Type.BOOL:
-				return b ? "true" : "false";
 		}
-		return "null";
+		return JsonSerializer.Serialize<object>(type == Type.NUMBER ? n : type == Type.BOOL ? b : null);
 	}
 
 	static JSONObject From(JsonElement element)
@@ -82,9 +73,8 @@ public class JSONObject
 				json.list.AddRange(element.EnumerateArray().Select(From));
 				break;
 			case JsonValueKind.String:
-				var raw = element.GetRawText();
 				json.type = Type.STRING;
-				json.str = raw.Substring(1, raw.Length - 2);
+				json.str = element.GetRawText()[1..^1];
 				break;
 			case JsonValueKind.Number:
 				json.type = Type.NUMBER;

@@ -1,5 +1,5 @@
-// Stand-in for the PlayFab backend, a game's server that is not rebuilt: an HttpListener keeping
-// accounts in memory, answering the game's Client API calls and UpdatePlayerStatistics.
+// Stand-in for the PlayFab backend, a game's server that is not rebuilt: an in-memory HttpListener
+// answering the game's Client API calls and UpdatePlayerStatistics.
 using System.Net;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -21,8 +21,7 @@ public class PlayFabServer
 
 	public readonly string Url;
 	readonly HttpListener listener = new HttpListener();
-	readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
-	// Custom ids and Facebook ids, each with its prefix, to the account that they log in to.
+	// Custom ids and Facebook ids, each with its prefix.
 	readonly Dictionary<string, Player> logins = new Dictionary<string, Player>();
 	readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
 
@@ -45,11 +44,11 @@ public class PlayFabServer
 			{
 				var request = JsonNode.Parse(context.Request.InputStream);
 				sessions.TryGetValue(context.Request.Headers["X-Authorization"] ?? "", out var caller);
-				response = new JsonObject { ["code"] = 200, ["status"] = "OK", ["data"] = Answer(context.Request.Url.Segments.Last(), request, caller) };
+				response = new JsonObject { ["code"] = 200, ["data"] = Answer(context.Request.Url.Segments.Last(), request, caller) };
 			}
 			catch (Exception e)
 			{
-				response = new JsonObject { ["code"] = 400, ["status"] = "BadRequest", ["error"] = e.Message };
+				response = new JsonObject { ["code"] = 400, ["error"] = e.Message };
 			}
 			context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(response.ToJsonString()));
 			context.Response.Close();
@@ -58,23 +57,20 @@ public class PlayFabServer
 
 	JsonNode Answer(string call, JsonNode request, Player caller)
 	{
+		if (caller == null && !call.StartsWith("Login"))
+		{
+			throw new Exception("NotAuthenticated");
+		}
 		switch (call)
 		{
 			case "LoginWithCustomID":
 				return Login("CustomId:" + request["CustomId"], request);
 			case "LoginWithFacebook":
 				return Login(FACEBOOK + FacebookUser(request), request);
-		}
-		if (caller == null)
-		{
-			throw new Exception("NotAuthenticated");
-		}
-		switch (call)
-		{
 			case "LinkCustomID":
-				return Link("CustomId:" + request["CustomId"], request, caller);
+				return Link("CustomId:" + request["CustomId"], caller);
 			case "LinkFacebookAccount":
-				return Link(FACEBOOK + FacebookUser(request), request, caller);
+				return Link(FACEBOOK + FacebookUser(request), caller);
 			case "UpdateUserData":
 				foreach (var entry in request["Data"].AsObject())
 				{
@@ -88,16 +84,16 @@ public class PlayFabServer
 				}
 				return new JsonObject();
 			case "GetUserData":
-				var owner = players.GetValueOrDefault((string)request["PlayFabId"] ?? caller.Id) ?? throw new Exception("AccountNotFound");
+				var owner = logins.Values.FirstOrDefault(p => p.Id == ((string)request["PlayFabId"] ?? caller.Id)) ?? throw new Exception("AccountNotFound");
 				var data = new JsonObject();
 				foreach (var entry in owner.Data)
 				{
 					data[entry.Key] = new JsonObject { ["Value"] = entry.Value };
 				}
-				return new JsonObject { ["Data"] = data, ["DataVersion"] = owner.DataVersion };
+				return new JsonObject { ["Data"] = data };
 			case "GetLeaderboard":
 				var name = (string)request["StatisticName"];
-				var ranked = players.Values.Where(p => p.Statistics.ContainsKey(name)).OrderByDescending(p => p.Statistics[name]).Take((int)request["MaxResultsCount"]);
+				var ranked = logins.Values.Distinct().Where(p => p.Statistics.ContainsKey(name)).OrderByDescending(p => p.Statistics[name]).Take((int)request["MaxResultsCount"]);
 				return new JsonObject { ["Leaderboard"] = new JsonArray(ranked.Select(p => new JsonObject { ["PlayFabId"] = p.Id, ["StatValue"] = p.Statistics[name] }).ToArray()) };
 			case "GetPlayFabIDsFromFacebookIDs":
 				var known = request["FacebookIDs"].AsArray().Select(id => (string)id).Where(id => logins.ContainsKey(FACEBOOK + id));
@@ -115,14 +111,12 @@ public class PlayFabServer
 			{
 				throw new Exception("AccountNotFound");
 			}
-			var player = new Player { Id = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant() };
-			players[player.Id] = player;
-			Link(login, request, player);
+			Link(login, new Player { Id = Guid.NewGuid().ToString("N") });
 		}
 		var account = logins[login];
 		var ticket = Guid.NewGuid().ToString();
 		sessions[ticket] = account;
-		var accountInfo = new JsonObject { ["PlayFabId"] = account.Id, ["FacebookInfo"] = new JsonObject { ["FacebookId"] = account.FacebookId } };
+		var accountInfo = new JsonObject { ["FacebookInfo"] = new JsonObject { ["FacebookId"] = account.FacebookId } };
 		return new JsonObject
 		{
 			["PlayFabId"] = account.Id,
@@ -132,12 +126,9 @@ public class PlayFabServer
 		};
 	}
 
-	JsonNode Link(string login, JsonNode request, Player caller)
+	// Links as with ForceLink.
+	JsonNode Link(string login, Player caller)
 	{
-		if (logins.TryGetValue(login, out var owner) && owner != caller && (bool?)request["ForceLink"] != true)
-		{
-			throw new Exception("LinkedAccountAlreadyClaimed");
-		}
 		logins[login] = caller;
 		if (login.StartsWith(FACEBOOK))
 		{

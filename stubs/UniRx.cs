@@ -1,6 +1,7 @@
 // Stand-in for UniRx, which no registry serves: each operator hands on to System.Reactive.
 using UnityEngine.UI;
 using Rx = System.Reactive.Linq.Observable;
+using RxSubjects = System.Reactive.Subjects;
 
 namespace UniRx;
 
@@ -34,8 +35,6 @@ public static class Observable
 
 	public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
 
-	public static IObservable<T> Take<T>(this IObservable<T> source, int count) => Rx.Take(source, count);
-
 	public static T Wait<T>(this IObservable<T> source) => Rx.Wait(source);
 
 	// As in Unity, an unhandled error is logged instead of ending the process.
@@ -49,7 +48,7 @@ public static class Observable
 
 public class Subject<T> : IObservable<T>, IObserver<T>
 {
-	readonly System.Reactive.Subjects.Subject<T> subject = new System.Reactive.Subjects.Subject<T>();
+	readonly RxSubjects.Subject<T> subject = new RxSubjects.Subject<T>();
 
 	public void OnNext(T value) => subject.OnNext(value);
 
@@ -61,8 +60,7 @@ public class Subject<T> : IObservable<T>, IObserver<T>
 }
 
 /// <summary>
-/// A subscriber gets the current value at once, except after the parameterless constructor
-/// until a value is first set.
+/// A subscriber gets the current value at once, unless none was set yet.
 /// </summary>
 public class ReactiveProperty<T> : IObservable<T>
 {

@@ -17,13 +17,12 @@ namespace UnityEngine.SceneManagement
 {
 	public static class SceneManager
 	{
-		static int loadCount;
-
-		public static int LoadCount => loadCount;
+		// Reloads asked for: the stand-in has no scenes to load.
+		public static int LoadCount;
 
 		public static void LoadScene(int sceneBuildIndex)
 		{
-			Interlocked.Increment(ref loadCount);
+			Interlocked.Increment(ref LoadCount);
 			Debug.Log("Scene " + sceneBuildIndex + " reload requested");
 		}
 	}

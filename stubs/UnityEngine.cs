@@ -63,14 +63,11 @@ public class Texture : Object
 
 public class Material : Object
 {
-	readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+	readonly Dictionary<string, Texture> textures;
 
 	public Material(Material source = null)
 	{
-		if (source != null)
-		{
-			textures = new Dictionary<string, Texture>(source.textures);
-		}
+		textures = source == null ? new Dictionary<string, Texture>() : new Dictionary<string, Texture>(source.textures);
 	}
 
 	public void SetTexture(string name, Texture value) => textures[name] = value;
@@ -78,18 +75,7 @@ public class Material : Object
 	public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
 }
 
-public struct Color
-{
-	public float r, g, b, a;
-
-	public Color(float r, float g, float b, float a = 1f)
-	{
-		this.r = r;
-		this.g = g;
-		this.b = b;
-		this.a = a;
-	}
-}
+public record struct Color(float r, float g, float b);
 
 public static class Mathf
 {
@@ -114,7 +100,7 @@ public static class Debug
 
 public static class Application
 {
-	public static string persistentDataPath = Environment.CurrentDirectory;
+	public static string persistentDataPath;
 }
 
 public static class SystemInfo

@@ -4,39 +4,37 @@ using Xunit;
 
 public class BossTests
 {
-	// A player on the scene's PlayFab stand-in with a statistic named after their tier.
-	static string NewPlayer(PlayFabClient client, string customId, TierID tier, int followers, int saveFileVersion = 14)
+	// A player on the PlayFab stand-in with an avatar and a statistic named after their tier.
+	static string NewPlayer(Scene scene, string name, TierID tier, int followers, int saveFileVersion = 14)
 	{
-		var login = client.Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null).Wait();
-		var ticket = JSONExtracting.asString(login, "SessionTicket");
-		var avatar = new Dictionary<string, string> { ["Avatar"] = "{\"Name\":\"" + customId + "\",\"SaveFileVersion\":" + saveFileVersion + "}" };
-		client.UpdateUserData(avatar, ticket).Wait();
+		var login = scene.LoginWithCustomId(name);
+		var avatar = new Dictionary<string, string> { ["Avatar"] = "{\"Name\":\"" + name + "\",\"SaveFileVersion\":" + saveFileVersion + "}" };
+		scene.Get<PlayFabClient>().UpdateUserData(avatar, login.Field("SessionTicket")).Wait();
 		var statistics = new[] { new { StatisticName = tier.ToString(), Value = followers } };
-		client.Post("UpdatePlayerStatistics", new { Statistics = statistics }, ticket).Wait();
-		return JSONExtracting.asString(login, "PlayFabId");
+		scene.Get<PlayFabClient>().Post("UpdatePlayerStatistics", new { Statistics = statistics }, login.Field("SessionTicket")).Wait();
+		return login.Field("PlayFabId");
 	}
 
 	[Fact]
 	public void PlayersAreCachedByTierOneAtATimeInterleavedByRank()
 	{
 		var first = Run.Started();
-		var client = first.Get<PlayFabClient>();
-		NewPlayer(client, SystemInfo.deviceUniqueIdentifier, TierID.BRONZE, 10);
-		NewPlayer(client, "no-followers", TierID.BRONZE, 0);
-		NewPlayer(client, "bronze", TierID.BRONZE, 5);
-		NewPlayer(client, "silver", TierID.SILVER, 5);
-		NewPlayer(client, "gold", TierID.GOLD, 60);
-		NewPlayer(client, "newer", TierID.GOLD, 50, 15);
-		NewPlayer(client, "gold 2", TierID.GOLD, 40);
+		NewPlayer(first, SystemInfo.deviceUniqueIdentifier, TierID.BRONZE, 10);
+		NewPlayer(first, "no followers", TierID.BRONZE, 0);
+		NewPlayer(first, "bronze", TierID.BRONZE, 5);
+		NewPlayer(first, "silver", TierID.SILVER, 5);
+		NewPlayer(first, "gold", TierID.GOLD, 60);
+		NewPlayer(first, "newer", TierID.GOLD, 50, 15);
+		NewPlayer(first, "gold 2", TierID.GOLD, 40);
 
+		var star = NewPlayer(first, "star", TierID.BRONZE, 0);
 		var social = Run.Started(first.Server, Application.persistentDataPath).Get<SocialPlatformService>();
-		Run.Until(() => social.AvailablePlayers.Count == 4);
-		social.FetchPlayerPublicDataById(NewPlayer(client, "star", TierID.BRONZE, 1), TierID.BRONZE, "Star");
+		social.FetchPlayerPublicDataById(star, TierID.BRONZE, "Star");
 		Run.Until(() => social.AvailablePlayers.Count == 5);
 
-		Assert.Equal(new[] { "silver", "gold", "bronze", "gold 2" }, social.AvailablePlayers.Values.Take(4).Select(p => p.avatar.name));
+		Assert.Equal(new[] { "star", "silver", "gold", "bronze", "gold 2" }, social.AvailablePlayers.Values.Select(p => p.avatar.name));
 		Assert.Equal(new[] { "gold", "gold 2" }, social.PlayersByLeaderboardTier[TierID.GOLD].Select(p => p.avatar.name));
-		Assert.Equal("Star", social.AvailablePlayers.Values.Last().avatar.DisplayName.Value);
+		Assert.Equal("Star", social.AvailablePlayers[star].avatar.DisplayName.Value);
 	}
 
 	[Fact]
@@ -57,12 +55,10 @@ public class BossTests
 		Expect(10000, BossDifficulty.veryEasy, "BRONZE", "SILVER");
 		Expect(10000, BossDifficulty.easy, "SILVER");
 		Expect(10000, BossDifficulty.normal, "GOLD");
-		Expect(10000, BossDifficulty.hard, "PLATINUM");
-		Expect(1000, BossDifficulty.impossible, "GOLD", "PLATINUM");
-		Expect(0, BossDifficulty.veryEasy, "BRONZE");
+		Expect(10000, BossDifficulty.hard, "GOLD");
+		Expect(0, BossDifficulty.impossible, "GOLD", "SILVER");
+		Expect(0, BossDifficulty.hard, "SILVER");
 		Expect(0, BossDifficulty.easy, "BRONZE");
-		Expect(100000, BossDifficulty.hard, "PLATINUM");
-		Expect(100000, BossDifficulty.impossible, "PLATINUM");
 	}
 
 	[Fact]
@@ -77,7 +73,7 @@ public class BossTests
 		Assert.Equal((SocialPlatformService.WANNABE_NPC, TierID.SILVER), (wannabe.avatar.name, wannabe.leaderboardTier));
 		player.NextBoss = new PublicPlayerData { playerId = "next" };
 		Assert.Same(player.NextBoss, social.GetNextBossByDifficulty(BossDifficulty.normal));
-		social.AvailablePlayers["cached"] = new PublicPlayerData { playerId = "cached" };
+		social.AvailablePlayers["cached"] = new PublicPlayerData();
 		Assert.Same(social.AvailablePlayers["cached"], social.GetNextBossByDifficulty(BossDifficulty.normal));
 	}
 
@@ -90,7 +86,6 @@ public class BossTests
 		var nobody = social.GetNpcAvatar("Nobody");
 
 		Assert.Equal(("Luna", VoiceStyle.TWO, "long_silver"), (luna.name, luna.voice, luna.items[EquippableItemType.HAIR]));
-		Assert.Equal((Avatar.Gender.FEMALE, VoiceStyle.ONE, 0), (nobody.gender, nobody.voice, nobody.items.Count));
-		Assert.Equal((EquippableItemParser.HexToColor(Avatar.AvailableSkinColors()[0]), Avatar.DefaultEyeColor(Avatar.Gender.FEMALE)), (nobody.skinColor, nobody.eyeColor));
+		Assert.Equal((Avatar.Gender.FEMALE, EquippableItemParser.HexToColor(Avatar.AvailableSkinColors()[0]), Avatar.DefaultEyeColor(Avatar.Gender.FEMALE), 0, VoiceStyle.ONE), (nobody.gender, nobody.skinColor, nobody.eyeColor, nobody.items.Count, nobody.voice));
 	}
 }

@@ -8,13 +8,13 @@ public class FacebookSyncTests
 {
 	static string CustomInfoFile => Application.persistentDataPath + SocialPlatformService.FB_CUSTOM_ID_FILE;
 
-	static string Token(string facebookId) => new AccessToken("token-" + facebookId, facebookId).TokenString;
+	static AccessToken Token(string facebookId) => new AccessToken("token-" + facebookId, facebookId);
 
 	static void Push(Scene scene, FacebookEvent kind, object data) => scene.Get<FacebookService>().FacebookEvents.OnNext(Tuple.Create(kind, data));
 
-	static void Login(Scene scene, string facebookId) => Push(scene, FacebookEvent.LOGIN, new AccessToken(Token(facebookId), facebookId));
+	static void Login(Scene scene, string facebookId) => Push(scene, FacebookEvent.LOGIN, Token(facebookId));
 
-	static JSONObject NewAccount(Scene scene, string facebookId) => scene.Get<PlayFabClient>().LoginWithFacebook(Token(facebookId), true).Wait();
+	static JSONObject NewAccount(Scene scene, string facebookId) => scene.Get<PlayFabClient>().LoginWithFacebook(Token(facebookId).TokenString, true).Wait();
 
 	static string AccountOf(Scene scene, string facebookId) => scene.Get<PlayFabClient>().GetPlayFabToFacebookIdMapping(new List<string> { facebookId }).Wait().Keys.SingleOrDefault();
 
@@ -35,7 +35,7 @@ public class FacebookSyncTests
 		scene.Get<PlayerData>().Followers.Value = 42;
 		var eve = NewAccount(scene, "fb-eve");
 		var eveSave = new Dictionary<string, string> { [PlayFabSaveLoad.SAVE_KEY] = "{\"Followers\":7}" };
-		var eveTicket = JSONExtracting.asString(eve, "SessionTicket");
+		var eveTicket = eve.Field("SessionTicket");
 		scene.Get<PlayFabClient>().UpdateUserData(eveSave, eveTicket).Wait();
 		scene.Get<PlayFabClient>().UpdateUserData(eveSave, eveTicket).Wait();
 		Login(scene, "fb-dan");
@@ -43,7 +43,7 @@ public class FacebookSyncTests
 		Run.Until(() => SceneManager.LoadCount == restarts + 2);
 
 		Assert.Equal("{\"Followers\":42}", Save(scene, AccountOf(scene, "fb-dan")));
-		Assert.Equal("{\"Followers\":7}", Save(scene, JSONExtracting.asString(eve, "PlayFabId")));
+		Assert.Equal("{\"Followers\":7}", Save(scene, eve.Field("PlayFabId")));
 	}
 
 	[Fact]
@@ -51,7 +51,7 @@ public class FacebookSyncTests
 	{
 		var scene = Run.Started();
 		var social = scene.Get<SocialPlatformService>();
-		var bob = JSONExtracting.asString(NewAccount(scene, "fb-bob"), "PlayFabId");
+		var bob = NewAccount(scene, "fb-bob").Field("PlayFabId");
 		var restarts = SceneManager.LoadCount;
 
 		Login(scene, "fb-bob");
@@ -71,7 +71,7 @@ public class FacebookSyncTests
 	public void FriendsWithAnIdAndAnAccountAreMappedToTheirPlayFabIds()
 	{
 		var scene = Run.Started();
-		var fay = JSONExtracting.asString(NewAccount(scene, "fb-fay"), "PlayFabId");
+		var fay = NewAccount(scene, "fb-fay").Field("PlayFabId");
 		var friends = new List<object> { new Dictionary<string, object> { ["id"] = "fb-fay" }, new Dictionary<string, object>(), new Dictionary<string, object> { ["id"] = "fb-none" } };
 
 		Push(scene, FacebookEvent.MY_DATA, new MyFacebookData { friends = friends });

@@ -1,14 +1,13 @@
 using PlayFab;
+using UniRx;
 using Xunit;
 
-// The engine's statics, such as Application.persistentDataPath, are shared by every scene.
+// Scenes share the engine's statics.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 static class Run
 {
-	/// <summary>
-	/// A scene logged in to PlayFab. Given a server and a data folder, it stands for a restart.
-	/// </summary>
+	// Given a server and a data folder, the new scene stands for a restart.
 	public static Scene Started(PlayFabServer server = null, string persistentDataPath = null)
 	{
 		var scene = new Scene(persistentDataPath ?? Directory.CreateTempSubdirectory().FullName, server);
@@ -17,6 +16,10 @@ static class Run
 	}
 
 	public static T Get<T>(this Scene scene) => scene.Container.Resolve<T>();
+
+	public static JSONObject LoginWithCustomId(this Scene scene, string customId) => scene.Get<PlayFabClient>().Post("LoginWithCustomID", new { CustomId = customId, CreateAccount = true }, null).Wait();
+
+	public static string Field(this JSONObject json, string name) => JSONExtracting.asString(json, name);
 
 	public static void Until(Func<bool> condition)
 	{
