@@ -56,6 +56,7 @@ public class FacebookSyncTests
 
 		Login(scene, "fb-bob");
 		Run.Until(() => SceneManager.LoadCount == restarts + 1);
+		Assert.Equal("{\"Followers\":0}", Save(scene, bob));
 		var customInfo = social.GetCustomInfo().ToString();
 		Assert.DoesNotContain("CustomId", File.ReadAllText(CustomInfoFile));
 		Login(scene, "fb-bob");
