@@ -21,7 +21,6 @@ public class Scene
 
 	public Scene(string persistentDataPath, PlayFabServer server = null)
 	{
-		// The system picks a free port.
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;

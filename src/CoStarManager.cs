@@ -35,6 +35,8 @@ public class CoStarManager : MonoBehaviour
     [SerializeField]
     Image CoStarFace;
 
+    Material coStarMaterial;
+
     void Start()
     {
         bindCostar();
@@ -72,7 +74,14 @@ public class CoStarManager : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(costarName))
         {
-            agentRenderService.GetTextureForNPCAgentAsync(costarName, null, (Texture tx) => SetCoStarTexture(tx));
+            agentRenderService.GetTextureForNPCAgentAsync(costarName, null, (Texture tx) =>
+            {
+                // A later co-star may have replaced this one by then.
+                if (player.CurrentCoStar.Value == costarName)
+                {
+                    SetCoStarTexture(tx);
+                }
+            });
         }
         else
         {
@@ -86,6 +95,7 @@ public class CoStarManager : MonoBehaviour
         // other Images.
         Material newMat = new Material(CoStarFace.material);
         newMat.SetTexture("_MainTex", tex);
-        CoStarFace.material = newMat;
+        Destroy(coStarMaterial);
+        CoStarFace.material = coStarMaterial = newMat;
     }
 }

@@ -1,5 +1,4 @@
 using UniRx;
-using UnityEngine;
 using Zenject;
 
 /// <summary>
@@ -19,6 +18,6 @@ public class CoStarRunner : IInitializable
 
 		Observable.Interval(TimeSpan.FromSeconds(TICK_SECONDS))
 			.Where(_ => player.CoStarTimer.Value > 0)
-			.Subscribe(_ => player.CoStarTimer.Value = Mathf.Max(0f, player.CoStarTimer.Value - TICK_SECONDS));
+			.Subscribe(_ => player.CoStarTimer.Value = Math.Max(0f, player.CoStarTimer.Value - TICK_SECONDS));
 	}
 }

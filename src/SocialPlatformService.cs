@@ -49,7 +49,8 @@ public class SocialPlatformService : IInitializable
         PlayersToFetch
             .Where(p => !AvailablePlayers.ContainsKey(p.Item1) && p.Item1 != player.playerId)
             .Select(id =>
-                Observable.Return(id).SelectMany(p_ =>
+                // Checked again at fetch time: the same id may be queued twice.
+                Observable.Return(id).Where(p_ => !AvailablePlayers.ContainsKey(p_.Item1)).SelectMany(p_ =>
                     PopulateAvailablePlayer(p_.Item1, p_.Item2)
                     .Catch((Exception e) => {
                         // Returning null keeps the Concat chain alive after a failed fetch.
@@ -349,7 +350,6 @@ public class SocialPlatformService : IInitializable
     {
         if (player != null)
         {
-            // A later fetch of the same id overwrites it here but appends again to the tier list.
             AvailablePlayers[player.playerId] = player;
 
             if (!PlayersByLeaderboardTier.ContainsKey(player.leaderboardTier))

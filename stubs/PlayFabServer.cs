@@ -84,7 +84,7 @@ public class PlayFabServer
 				}
 				return new JsonObject();
 			case "GetUserData":
-				var owner = logins.Values.FirstOrDefault(p => p.Id == ((string)request["PlayFabId"] ?? caller.Id)) ?? throw new Exception("AccountNotFound");
+				var owner = logins.Values.FirstOrDefault(p => p.Id == (string)request["PlayFabId"]) ?? throw new Exception("AccountNotFound");
 				var data = new JsonObject();
 				foreach (var entry in owner.Data)
 				{

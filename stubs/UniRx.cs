@@ -46,22 +46,16 @@ public static class Observable
 	public static IDisposable SubscribeToText(this IObservable<string> source, Text text) => source.Subscribe(value => text.text = value);
 }
 
-public class Subject<T> : IObservable<T>, IObserver<T>
+public class Subject<T> : IObservable<T>
 {
 	readonly RxSubjects.Subject<T> subject = new RxSubjects.Subject<T>();
 
 	public void OnNext(T value) => subject.OnNext(value);
 
-	public void OnError(Exception error) => subject.OnError(error);
-
-	public void OnCompleted() => subject.OnCompleted();
-
 	public IDisposable Subscribe(IObserver<T> observer) => subject.Subscribe(observer);
 }
 
-/// <summary>
-/// A subscriber gets the current value at once, unless none was set yet.
-/// </summary>
+// A subscriber gets the current value at once, unless none was set yet.
 public class ReactiveProperty<T> : IObservable<T>
 {
 	readonly Subject<T> changes = new Subject<T>();

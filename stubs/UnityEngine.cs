@@ -6,6 +6,10 @@ namespace UnityEngine;
 public class Object
 {
 	public string name;
+
+	public static void Destroy(Object obj)
+	{
+	}
 }
 
 public class Component : Object
@@ -80,8 +84,6 @@ public record struct Color(float r, float g, float b);
 public static class Mathf
 {
 	public static float Ceil(float f) => MathF.Ceiling(f);
-
-	public static float Max(float a, float b) => Math.Max(a, b);
 }
 
 public static class Random

@@ -39,7 +39,6 @@ public class ConcreteBinder
 		return this;
 	}
 
-	// Every binding here is a singleton.
 	public void AsSingle()
 	{
 	}

@@ -33,23 +33,23 @@ public class HudTests
 		var social = new AccountData { PlayFabId = cloud.Field("PlayFabId"), SessionTicket = "unknown", PlayTime = 3600, Followers = 900 };
 		var resolved = new List<AccountData>();
 		links.ResolvedAccount.Subscribe(resolved.Add);
-		Assert.False(scene.SyncUI.gameObject.activeSelf);
+		var ui = scene.SyncUI;
+		Assert.False(ui.gameObject.activeSelf);
 
 		links.SocialAccountConflict.Value = new AccountConflict { LocalData = local, SocialData = social };
-		var ui = scene.SyncUI;
 		Assert.Equal(new[] { "1:05", "3", "60:00", "900" }, new[] { ui.localPlayTime.text, ui.localFollowers.text, ui.cloudPlayTime.text, ui.cloudFollowers.text });
-		scene.SyncUI.ChooseSocialServiceProgress();
+		ui.ChooseSocialServiceProgress();
 		Thread.Sleep(500);
-		Assert.Equal((0, true), (resolved.Count, scene.SyncUI.gameObject.activeSelf));
-		scene.SyncUI.ChooseLocalProgress();
-		scene.SyncUI.ChooseLocalProgress();
+		Assert.Equal((0, true), (resolved.Count, ui.gameObject.activeSelf));
+		ui.ChooseLocalProgress();
+		ui.ChooseLocalProgress();
 		Assert.Equal(new[] { local, local }, resolved);
 		Assert.False(ui.gameObject.activeSelf);
 
 		social.SessionTicket = cloud.Field("SessionTicket");
 		links.SocialAccountConflict.Value = new AccountConflict { LocalData = local, SocialData = social };
-		scene.SyncUI.ChooseSocialServiceProgress();
-		Run.Until(() => resolved.Count == 3 && !scene.SyncUI.gameObject.activeSelf);
+		ui.ChooseSocialServiceProgress();
+		Run.Until(() => resolved.Count == 3 && !ui.gameObject.activeSelf);
 		Assert.Same(social, resolved[2]);
 		Assert.Equal(social.PlayFabId, scene.LoginWithCustomId(SystemInfo.deviceUniqueIdentifier).Field("PlayFabId"));
 	}
