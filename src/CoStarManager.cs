@@ -18,7 +18,7 @@ public class CoStarManager : MonoBehaviour
     GameSettings settings;
 
     [Inject]
-    AvatarRenderService agentRenderService;
+    AvatarRenderService avatarRenderService;
 
     [Inject]
     CoStarRunner coStarRunner;
@@ -74,7 +74,7 @@ public class CoStarManager : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(costarName))
         {
-            agentRenderService.GetTextureForNPCAgentAsync(costarName, null, (Texture tx) =>
+            avatarRenderService.GetTextureForNPCAgentAsync(costarName, null, (Texture tx) =>
             {
                 // A later co-star may have replaced this one by then.
                 if (player.CurrentCoStar.Value == costarName)
