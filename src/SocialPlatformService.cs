@@ -162,8 +162,8 @@ public class SocialPlatformService : IInitializable
         {
             // True when this session is already linked to some Facebook id, which here is a
             // different one.
-            bool sessionHasKeyPlayerId = !string.IsNullOrEmpty(playFabClient.LinkedFacebookId);
-            onSuccessfulSync = playFabClient.LoginWithFacebook(fbAccessToken.TokenString, sessionHasKeyPlayerId)
+            bool linkedToOtherFacebookId = !string.IsNullOrEmpty(playFabClient.LinkedFacebookId);
+            onSuccessfulSync = playFabClient.LoginWithFacebook(fbAccessToken.TokenString, linkedToOtherFacebookId)
             .SelectMany((fbLogin) =>
             {
                 var linkedPlayfabID = JSONExtracting.asString(fbLogin, "PlayFabId", () => string.Empty);
@@ -263,8 +263,7 @@ public class SocialPlatformService : IInitializable
         if (PlayersByLeaderboardTier.ContainsKey(randomTier) && PlayersByLeaderboardTier[randomTier].Count > 0)
         {
             var playerChoices = PlayersByLeaderboardTier[randomTier];
-            var randomPlayer = playerChoices[UnityEngine.Random.Range(0, playerChoices.Count)];
-            return randomPlayer;
+            return playerChoices[UnityEngine.Random.Range(0, playerChoices.Count)];
         }
 
         // Fall back to picking a random player from whoever is cached
